@@ -1,0 +1,70 @@
+using LitJson;
+using System.Security.Cryptography;
+
+public class StreamAssetsNames
+{
+	public StreamAssetsNames()
+	{
+	}
+
+	public static string[] FILE_NAME_ARRAY = {
+		"CfgArenaRewards_en.json",
+		"CfgArmorGrade_en.json",
+		"CfgArmorSuit_en.json",
+		"CfgArmor_en.json",
+		"CfgBattleItem_en.json",
+		"CfgBattleLevel_en.json",
+		"CfgBlackShop_en.json",
+		"CfgFunc_en.json",
+		"CfgGlobalSetting_en.json",
+		"CfgGood_en.json",
+		"CfgHeroAttri_en.json",
+		"CfgPet_en.json",
+		"CfgPlayerLevel_en.json",
+		"CfgReincarnationLevel_en.json",
+		"CfgRune_en.json",
+		"CfgSecretLevelDifficulty_en.json",
+		"CfgSecretLevel_en.json",
+		"CfgShop_en.json",
+		"CfgSign_en.json",
+		"CfgSkill_en.json",
+		"CfgTalentLevel_en.json",
+		"CfgTalent_en.json",
+		"CfgThief_en.json",
+		"activitys.bundle",
+		"armors.bundle",
+		"bgm_boss.ogg",
+		"bgm_normal.ogg",
+		"canvas.bundle",
+		"discount.bundle",
+		"goods.bundle",
+		"mainui.bundle",
+		"normal_attack.wav",
+		"npc.bundle",
+		"paneltalentdetail.bundle",
+		"readme.update",
+		"resources.update",
+		"runes.bundle",
+		"secret.bundle",
+		"skill_1.wav",
+		"skill_10.wav",
+		"skill_11.wav",
+		"skill_12.wav",
+		"skill_13.wav",
+		"skill_14.wav",
+		"skill_15.wav",
+		"skill_16.wav",
+		"skill_2.wav",
+		"skill_3.wav",
+		"skill_4.wav",
+		"skill_5.wav",
+		"skill_6.wav",
+		"skill_7.wav",
+		"skill_8.wav",
+		"skill_9.wav",
+		"talents.bundle",
+		"ui.bundle",
+		"upgrade.mp3",
+		"version.update"
+	};
+}
