@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DorneRa.EventSystem;
 
 /// <summary>
 /// Arena fight against a packed opponent. There is never a thief here, and the time limit comes

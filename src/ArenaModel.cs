@@ -151,7 +151,7 @@ public class ArenaModel : BaseModel
     {
         StringBuilder sb = new StringBuilder();
         // http://127.0.0.1/android/battleLogList.php?userId=105&page=1
-        sb.Append("http://203.0.113.10/android/battleLogList.php");
+        sb.Append(Main.API_URL + "battleLogList.php");
         sb.Append("?userId=" + GameManager.instance.userModel.userId);
         sb.Append("&page=" + page);
 
@@ -201,7 +201,7 @@ public class ArenaModel : BaseModel
     public IEnumerator gainSeasonReward(OnGainSeasonRewardHandle handle)
     {
         StringBuilder sb = new StringBuilder();
-        sb.Append("http://203.0.113.10/android/gainSeasonReward.php");
+        sb.Append(Main.API_URL + "gainSeasonReward.php");
         sb.Append("?userId=" + GameManager.instance.userModel.userId);
         string sign = StringUtils.Md5(GameManager.instance.userModel.userId + KEY_ARENA);
         sb.Append("&sign=" + sign);
@@ -259,7 +259,7 @@ public class ArenaModel : BaseModel
     public IEnumerator loadLastSeasonInfo(OnLoadLastSeasonInfoHandle handle)
     {
         StringBuilder sb = new StringBuilder();
-        sb.Append("http://203.0.113.10/android/lastSeasonInfo.php");
+        sb.Append(Main.API_URL + "lastSeasonInfo.php");
         sb.Append("?userId=" + GameManager.instance.userModel.userId);
 
         WWW www = new WWW(sb.ToString());
@@ -286,7 +286,7 @@ public class ArenaModel : BaseModel
     public IEnumerator loadArenaMyRankList(OnLoaddArenaMyRankListHandle handle)
     {
         StringBuilder sb = new StringBuilder();
-        sb.Append("http://203.0.113.10/android/arenaMyRankList.php");
+        sb.Append(Main.API_URL + "arenaMyRankList.php");
         sb.Append("?userId=" + GameManager.instance.userModel.userId);
 
         WWW www = new WWW(sb.ToString());
@@ -332,7 +332,7 @@ public class ArenaModel : BaseModel
     public IEnumerator arenaBattleEnd(string defenderId, bool isWin, OnArenaBattleEndHandle handle)
     {
         StringBuilder sb = new StringBuilder();
-        sb.Append("http://203.0.113.10/android/arenaBattleEnd.php");
+        sb.Append(Main.API_URL + "arenaBattleEnd.php");
         var battleId = createBattleId();
         var attakcer = GameManager.instance.userModel.userId;
         var defender = defenderId;
@@ -393,7 +393,7 @@ public class ArenaModel : BaseModel
     public IEnumerator loadAreanRankList(int page, OnLoadArenaRankListHandle handle)
     {
         StringBuilder sb = new StringBuilder();
-        sb.Append("http://203.0.113.10/android/arenaRankList.php");
+        sb.Append(Main.API_URL + "arenaRankList.php");
         sb.Append("?page=" + page);
 
         WWW www = new WWW(sb.ToString());
@@ -423,7 +423,7 @@ public class ArenaModel : BaseModel
     public IEnumerator loadTargetInfo(int rank, OnLoadTargetInfoHandle handle)
     {
         StringBuilder sb = new StringBuilder();
-        sb.Append("http://203.0.113.10/android/targetInfo.php");
+        sb.Append(Main.API_URL + "targetInfo.php");
         sb.Append("?rank=" + rank);
         string sign = StringUtils.Md5(rank + KEY_ARENA);
         sb.Append("&sign=" + sign);
@@ -481,7 +481,7 @@ public class ArenaModel : BaseModel
     {
         StringBuilder sb = new StringBuilder();
         // http://127.0.0.1/android/arenalist.php?userId=105
-        sb.Append("http://203.0.113.10/android/arenalist.php");
+        sb.Append(Main.API_URL + "arenalist.php");
         sb.Append("?userId=" + GameManager.instance.userModel.userId);
         string sign = StringUtils.Md5(GameManager.instance.userModel.userId + KEY_ARENA);
         sb.Append("&sign=" + sign);
@@ -561,7 +561,7 @@ public class ArenaModel : BaseModel
         form.AddField("name", userName);
         form.AddField("type", type);
 
-        WWW www = new WWW("http://203.0.113.10/android/uploadArenaInfo.php", form);
+        WWW www = new WWW(Main.API_URL + "uploadArenaInfo.php", form);
         yield return www;
         if (www.error != null)
         {

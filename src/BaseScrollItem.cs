@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using com.xd.uicore.List;
 using com.xd.uicore;
 using com.xd.mvc;
-using AssemblyCSharp.Scripts.controller;
 
 //所有列表Item 基类
 public class BaseScrollItem : ItemScrollViewBase {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using CfgManager;
+using static CfgManager;
 
 /// <summary>
 /// One fighter card in a battle: holds base attributes from config or player data plus two

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DorneRa.EventSystem;
 
 /// <summary>
 /// Shared setup for the level, boss and secret fights.

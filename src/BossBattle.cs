@@ -1,5 +1,4 @@
 using UnityEngine;
-using DorneRa.EventSystem;
 
 /// <summary>
 /// Boss fight for one level. A thief roll can replace the boss; the thief fight repeats as a boss

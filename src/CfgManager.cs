@@ -11,6 +11,8 @@ public class CfgManager
 {
 	public const int DATA_BASE = 10000;
 	public const float DATA_RATE_FACTOR = 0.0001f;
+	public const int TYPE_GOOD = CfgRandomResource.TYPE_GOOD, TYPE_ARMOR = CfgRandomResource.TYPE_ARMOR, TYPE_PET_FRAGMENT = CfgRandomResource.TYPE_PET_FRAGMENT, TYPE_CURRENCY = CfgRandomResource.TYPE_CURRENCY, TYPE_RUNE = CfgRandomResource.TYPE_RUNE, TYPE_ACTIVITY_GOOD = CfgRandomResource.TYPE_ACTIVITY_GOOD, TYPE_SKIP_LEVEL = CfgRandomResource.TYPE_GAME_GM;
+	public const int STRONG_LV_ONE_O5 = 5;
 
 	public const string NPC_IMAGE = "assets/images/npc/monster_{0}.png";
 	public const string BOSS_IMAGE = "assets/images/npc/monster_{0}.png";
@@ -1832,12 +1834,12 @@ public class CfgManager
 		/// <param name="dic"></param>
 		public void setBattleAttri(Dictionary<int,int> dic)
 		{
-            dic.Add(HeroAttri.ATTRI_ATK_NORMAL, ap);
-            dic.Add(HeroAttri.ATTRI_DEF_NORMAL, dp);
-            dic.Add(HeroAttri.ATTRI_HP, hp);
-            dic.Add(HeroAttri.ATTRI_SPD, sp);
-            dic.Add(HeroAttri.ATTRI_CRIT_RATE, crit_rate);
-            dic.Add(HeroAttri.ATTRI_CRIT_DAMAGE, crit_factor);
+            dic.Add(CfgHeroAttri.ATTRI_ATK_NORMAL, ap);
+            dic.Add(CfgHeroAttri.ATTRI_DEF_NORMAL, dp);
+            dic.Add(CfgHeroAttri.ATTRI_HP, hp);
+            dic.Add(CfgHeroAttri.ATTRI_SPD, sp);
+            dic.Add(CfgHeroAttri.ATTRI_CRIT_RATE, crit_rate);
+            dic.Add(CfgHeroAttri.ATTRI_CRIT_DAMAGE, crit_factor);
             foreach (KeyValuePair<int, int> pair in attriDic)
                 dic.Add(pair.Key, pair.Value);
 		}

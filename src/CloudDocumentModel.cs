@@ -66,7 +66,7 @@ public class CloudDocumentModel : BaseModel {
 	/// <param name="password">Password.</param>
 	public IEnumerator register (string passport, string password, OnRegisterHandle handle) {
 		StringBuilder sb = new StringBuilder ();
-		sb.Append ("http://203.0.113.10/android/register.php");
+		sb.Append (Main.API_URL + "register.php");
 		sb.Append ("?document_id=" + GameManager.instance.userModel.userId);
 		sb.Append ("&passport=" + WWW.EscapeURL(passport));
 		sb.Append ("&password=" + WWW.EscapeURL(password));
@@ -134,7 +134,7 @@ public class CloudDocumentModel : BaseModel {
 		form.AddField ("info", postInfo);	
 		string sign = StringUtils.Md5 (GameManager.instance.userModel.userId + postInfo + KEY_REG_UPLOAD);
 		form.AddField ("sign", sign);
-		WWW www = new WWW ("http://203.0.113.10/android/uploaduserinfo.php", form);
+		WWW www = new WWW (Main.API_URL + "uploaduserinfo.php", form);
 		yield return www;
 		if (null != www.error) {
 			GameManager.instance.viewManager.showWarning ("玩家信息上传存档失败" + www.error);
@@ -173,7 +173,7 @@ public class CloudDocumentModel : BaseModel {
 	public delegate void OnDownloadDocumentHandle (bool isSuccess);
 	public IEnumerator downloadDocument (string inputPassport, string inputPassword, OnDownloadDocumentHandle handle) {
 		StringBuilder sb = new StringBuilder ();
-		sb.Append ("http://203.0.113.10/android/downloadDocument.php");
+		sb.Append (Main.API_URL + "downloadDocument.php");
 		sb.Append ("?passport=" + WWW.EscapeURL(inputPassport));
 		sb.Append ("&password=" + WWW.EscapeURL(inputPassword));
 		string sign = StringUtils.Md5 (inputPassport + inputPassword + KEY_DOWNLOAD);

@@ -14,7 +14,7 @@ public class DataExchange {
 	public static List<T> dic2list<T>(Dictionary<int, T> dic, 
 		List<T> list, 
 		DataFilter<T> filter, 
-		object filterParams) {
+		object filterParams = null) {
 		
 		List<T> item = list ;
 		if (null == item){
@@ -39,7 +39,7 @@ public class DataExchange {
 	 * */
 	public static Dictionary<int, T> list2dic <T> (
 		List<T> list, Dictionary<int, T> dic, 
-		DataFilter<T> filter, object filterParams) where T:IMetaData{
+		DataFilter<T> filter = null, object filterParams = null) where T:IMetaData{
 		
 		// Keys come from getIntKey, and Dictionary.Add throws on a repeated key. A null list adds
 		// nothing.
@@ -187,7 +187,7 @@ public class DataExchange {
 		
 		foreach (KeyValuePair<int ,int> kv in pDic){
 			int attriId = kv.Key ;
-			CfgHeroAttribute attri = GameManager.instance.cfgManager.getHeroAttri(attriId);
+			HeroAttri attri = GameManager.instance.cfgManager.getHeroAttri(attriId);
 			
 			if (item.Equals(string.Empty)){
 				item = attri.getAttriName( attriId ) + "+" + kv.Value ;

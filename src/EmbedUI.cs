@@ -1,6 +1,4 @@
-using Assets.Scripts.model.wallet;
-using CfgManager;
-using Events;
+using static CfgManager;
 using old;
 using System;
 using System.Collections.Generic;

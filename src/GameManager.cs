@@ -242,7 +242,7 @@ public class GameManager
         {
             instance.viewManager.showPanel<PanelNotice>(null);
             // Setting the daily flag limits the notice to once per day.
-            userModel.setDailyFlag(UserModel.DAILY_FLAG_NOTICE);
+            userModel.setDailyFlag(UserModel.DAILY_FLAG_SHOW_NOTICE);
         }
     }
 
@@ -265,41 +265,33 @@ public class GameManager
         if (item is UserModel.SysGood)
         {
             UserModel.SysGood good = item as UserModel.SysGood;
-            if (good.goodType == CfgManager.CfgGood.GOOD_TYPE_BOX)
+            if (good.goodType == CfgManager.CfgGood.TYPE_BOX)
             {
                 instance.viewManager.showGoodBox(good);
             }
-            else if (good.goodType == CfgManager.CfgGood.GOOD_TYPE_BUFF)
+            else if (good.goodType == CfgManager.CfgGood.TYPE_BUFF)
             {
                 instance.viewManager.showGoodBuff(good);
             }
-            else if (good.goodType == CfgManager.CfgGood.GOOD_TYPE_PACK)
+            else if (good.goodType == CfgManager.CfgGood.TYPE_PACK)
             {
                 instance.viewManager.showGoodPack(good);
             }
-            else if (good.goodType == CfgManager.CfgGood.GOOD_TYPE_STRONG_STONE)
+            else if (good.goodType == CfgManager.CfgGood.TYPE_STRONG_STONE)
             {
                 instance.viewManager.showGoodStrongStone(good);
             }
-            else if (good.goodType == CfgManager.CfgGood.GOOD_TYPE_UPGRADE_STONE)
+            else if (good.goodType == CfgManager.CfgGood.TYPE_UPGRADE_STONE)
             {
                 instance.viewManager.showGoodUpgradeStone(good);
             }
-            else if (good.goodType == CfgManager.CfgGood.GOOD_TYPE_GEMSTONE)
+            else if (good.goodType == CfgManager.CfgGood.TYPE_GEMSTONE)
             {
                 instance.viewManager.showGoodGemstone(good);
             }
-            else if (good.goodType == CfgManager.CfgGood.GOOD_TYPE_IDENTIFY_SCROLL)
+            else if (good.goodType == CfgManager.CfgGood.TYPE_IDENTIFY_SCROLL)
             {
                 instance.viewManager.showGoodIdentifyScroll(good);
-            }
-            else if (good.goodType == CfgManager.CfgGood.GOOD_TYPE_PHYSICAL_POTION)
-            {
-                instance.viewManager.showGoodBuff(good);
-            }
-            else if (good.goodType == CfgManager.CfgGood.GOOD_TYPE_REDUCE_INJURE)
-            {
-                instance.viewManager.showGoodBuff(good);
             }
             else
             {

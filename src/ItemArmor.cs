@@ -61,7 +61,7 @@ public class ItemArmor : MonoBehaviour
         // For an empty slot only the head part shows a tip; other parts ignore the click.
         if (armor == null)
         {
-            if(part == EmbedUI.PUT_OFF_ARMOR_TYPE_HEAD_EQUIPMENT)
+            if(part == CfgManager.CfgArmor.PART_HEAD)
             {
                 GameManager.instance.viewManager.showTips("敬请期待");
             }

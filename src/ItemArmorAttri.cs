@@ -42,8 +42,8 @@ public class ItemArmorAttri : MonoBehaviour
         this.armor = armor;
         this.attriPos = attriPos;
         textAttri.text = armor.getAttriDesc(attriId, value);
-        // Positions ATTRI_ADD_5 and ATTRI_ADD_6 show no lock controls at all.
-        if (attriPos == UserModel.SysArmor.ATTRI_ADD_5 || attriPos == UserModel.SysArmor.ATTRI_ADD_6)
+        // Positions SpecailAttri1Pos and SpecailAttri2Pos show no lock controls at all.
+        if (attriPos == UserModel.SysArmor.SpecailAttri1Pos || attriPos == UserModel.SysArmor.SpecailAttri2Pos)
         {
             ImageLocked.gameObject.SetActive(false);
             ButtonUnlock.gameObject.SetActive(false);

@@ -40,7 +40,7 @@ public class ItemGood : MonoBehaviour
         GameManager.instance.onClickGood(PanelRole.instance.curHero, item);
     }
 
-    public void setGood(UserModel.SysPackItem item, bool isLock)
+    public void setGood(UserModel.SysPackItem item, bool isLock = false)
     {
         this.item = item;
         this.isLock = isLock;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DorneRa.EventSystem;
 
 /// <summary>
 /// Normal level fight. It steps down past missing and boss levels, may roll a thief, and moves one

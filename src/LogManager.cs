@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public class LogManager {
+    public static readonly string LOG_URL = System.Environment.GetEnvironmentVariable("GAME_LOG_URL") ?? "http://logs.example/logstores/app_error/track";
     private static LogManager _instance = null;
     public static LogManager instance
     {
@@ -40,7 +41,7 @@ public class LogManager {
             param += "&" + externalInfo;
         }
 
-        string url = "http://logs.example/logstores/app_error/track?APIVersion=0.6.0" + "&" + param;
+        string url = LOG_URL + "?APIVersion=0.6.0" + "&" + param;
         getUrl(url);
     }
 

@@ -6,7 +6,8 @@ using LitJson;
 using System;
 
 public class Main : MonoBehaviour {
-    public const string SERVER_URL = "http://203.0.113.49/android/";
+    public static readonly string SERVER_URL = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.49/android/";
+    public static readonly string API_URL = Environment.GetEnvironmentVariable("GAME_API_URL") ?? "http://203.0.113.10/android/";
     public const string RES_URL = "http://gameres.example/android/";
     public GameObject bloodPrefab;
     public GameObject tipsPrefab;

@@ -2,7 +2,7 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UserModel;
+using static UserModel;
 
 public class PanelArmorIdentify : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
-using UserModel;
 
 public class PanelBase : MonoBehaviour
 {
@@ -38,7 +37,7 @@ public class PanelBase : MonoBehaviour
         }
     }
 
-    protected UserModel.UserModel userModel
+    protected UserModel userModel
     {
         get
         {

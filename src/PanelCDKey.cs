@@ -7,7 +7,6 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UserModel;
 
 public class PanelCDKey : PanelBase
 {
@@ -43,7 +42,7 @@ public class PanelCDKey : PanelBase
     {
         string sign = Md5(InputFieldCDKey.text + string.Empty + GameManager.instance.userModel.name + KEY_CDKEY);
         LogManager.instance.Log("sign:" + sign);
-        WWW www = new WWW("http://203.0.113.10/android/getCDKeyGift.php?code=" + WWW.EscapeURL(InputFieldCDKey.text) + "&name=" + WWW.EscapeURL(GameManager.instance.userModel.name) + "&sign=" + sign);
+        WWW www = new WWW(Main.API_URL + "getCDKeyGift.php?code=" + WWW.EscapeURL(InputFieldCDKey.text) + "&name=" + WWW.EscapeURL(GameManager.instance.userModel.name) + "&sign=" + sign);
         yield return www;
         if (www.error != null)
         {

@@ -3,7 +3,6 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UserModel;
 
 public class PanelDownloadDocument : PanelBase
 {

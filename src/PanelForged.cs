@@ -4,7 +4,7 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UserModel;
+using static UserModel;
 
 public class PanelForged : MonoBehaviour
 {

@@ -34,7 +34,7 @@ public class PanelNotice : PanelBase {
 
     IEnumerator loadNotice()
     {
-        string strURL = "http://203.0.113.10/android/getNoticeInGame.php";
+        string strURL = Main.API_URL + "getNoticeInGame.php";
         WWW www = new WWW(strURL);
         yield return www;
         TextDesc.gameObject.gameObject.SetActive(true);

@@ -1,4 +1,4 @@
-using CfgManager;
+using static CfgManager;
 using LitJson;
 using UnityEngine;
 

@@ -154,7 +154,7 @@ public class RuneModel : BaseModel {
     private void putonRuneToPos(SysRune rune, int pos) {
         // The socket key uses the rune's own type, so a rune can only go into its own type's
         // socket row.
-        int key = this.getRunPosKey(rune.type, pos);
+        int key = getRunPosKey(rune.type, pos);
         // Add throws on an occupied key; callers must check or clear the socket first.
         _putonRuneDic.Add(key, rune.cfgRuneId);
         // count is the unsocketed stock; a socketed rune is taken out of it and is returned by

@@ -1,4 +1,3 @@
-using DorneRa.EventSystem;
 using UnityEngine;
 
 /// <summary>

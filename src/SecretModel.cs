@@ -146,7 +146,7 @@ public class SecretModel : BaseModel
             GameManager.instance.viewManager.showTips("钻石不足");
             return;
         }
-        GameManager.instance.userModel.useMoney(needMoney, SpendMoneyPoint.SecretGainMoney);
+        GameManager.instance.userModel.useMoney(needMoney, UserModel.MONEY_USE_TYPE_SECRET_SAODANG);
         // The purchase is recorded before the attempt is counted, so the next price reflects this
         // buy even if the reward step throws.
         addLevelBuyChallengeNum(tmpLevel.cfgSecretLevelId);
@@ -216,7 +216,7 @@ public class SecretModel : BaseModel
         }
         // Unlike a paid quick clear, today's count is not raised here, because startSecretLevel
         // adds it when the battle starts.
-        GameManager.instance.userModel.useMoney(needMoney, SpendMoneyPoint.SecretChallengeMoney);
+        GameManager.instance.userModel.useMoney(needMoney, UserModel.MONEY_USE_TYPE_BUY_SECRET_BATTLE_NUM);
         addLevelBuyChallengeNum(tmpLevel.cfgSecretLevelId);
         BattleLogic.instance.initBattleData(BattleLogic.BATTLE_TYPE.SECRET, new SecretBattleData(tmpLevel.cfgSecretLevelId, tmpDfficultyId));
         GameManager.instance.viewManager.closePanel<PanelSecret>();

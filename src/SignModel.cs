@@ -202,7 +202,7 @@ public class SignModel : BaseModel {
         bool isVip = userModel.isVip;
         bool isFull = false;
         List<CfgReward> rewards = new List<CfgReward>();
-        userModel.useMoney(needMoney, SpendMoneyPoint.FillUpSign);
+        userModel.useMoney(needMoney, UserModel.MONEY_USE_TYPE_FILLUP_SIGN);
         CfgSign cfgSign = null;
         for (int i = 1; i <= maxfillUpNum; i++)
         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Events;
 
 /// <summary>
 /// Panel for strengthening or advancing one hero part; setUI must run before setHeroPart or

@@ -42,7 +42,7 @@ public class TimeUtils : MonoBehaviour
 	}
 
 	IEnumerator getTimeFromServer() {
-		WWW www = new WWW("http://203.0.113.10/android/gettime.php");
+		WWW www = new WWW(Main.API_URL + "gettime.php");
 		yield return www;
 		if (www.error != null) {
 			handler(true,www.error);

@@ -191,7 +191,7 @@ public class UILoading : MonoBehaviour
 			yield break;
 		}
 		this.onUpdateMsg("检测版本内容..");
-		string getDocumentUrl = "http://203.0.113.10/android/getNoticeNew2.php?version=" + Application.version;
+		string getDocumentUrl = Main.API_URL + "getNoticeNew2.php?version=" + Application.version;
 		WWW www = new WWW(getDocumentUrl);
 		yield return www;
 		if (www.error != null)

@@ -72,7 +72,8 @@ public class UserModel:BaseModel {
 	public const string KEY_DAILY_FLAG="dailyFlag";
 	public const string KEY_HANGUP_GOOD_USE="hangUpGoodUse";
 	public const string KEY_ROLE="Role";
-	public const int DAILY_FLAG_SHOW_NOTICE=1;//每日是否显示加速help面板
+	public const int DAILY_FLAG_SHOW_NOTICE=1;
+	public enum ATTRI { ATTACK = CfgManager.CfgHeroAttri.ATTRI_ATK_NORMAL, DEFENCE = CfgManager.CfgHeroAttri.ATTRI_DEF_NORMAL, HP = CfgManager.CfgHeroAttri.ATTRI_HP, CRIT = CfgManager.CfgHeroAttri.ATTRI_CRIT_RATE }//每日是否显示加速help面板
 
 	/// <summary>
 	/// These two ids are not referenced in the code shown.
@@ -93,6 +94,7 @@ public class UserModel:BaseModel {
 	//钻石消费生成实时战报的类型 end
 
 	public class SysSkillPosition:IMetaData{
+		public const int ONE = 1, THREE = 3;
 		public int cfgSkillId;
 		/// <summary>
 		/// Slot number 1-4. It is also the dictionary key, so one skill per slot.
@@ -4392,7 +4394,7 @@ public class UserModel:BaseModel {
 	 * 
 	 * 打开宝箱，或包裹，或第三方充值商品 
 	 */ 
-	public string addBoxContent(string prefix,CfgManager.CfgRandomResource randomResouce,bool isRateAdd)
+	public string addBoxContent(string prefix,CfgManager.CfgRandomResource randomResouce,bool isRateAdd = false)
 	{
 		int emptyPackNum=packNum-packUsedNum;
 

@@ -25,7 +25,7 @@ public class VersionManager
 	private Dictionary<string,string> _oldFileDic = new Dictionary<string, string>();//旧文件
 	private Dictionary<string,string> _newFileDic = new Dictionary<string, string>();//新文件
 	private string _basePath = Application.temporaryCachePath+Path.DirectorySeparatorChar;//资源根目录
-	private string _baseUrl = "http://gameres.cdn.example/android/"; //资源下载的根目录
+	private string _baseUrl = Environment.GetEnvironmentVariable("GAME_CDN_URL") ?? "http://gameres.cdn.example/android/"; //资源下载的根目录
 	public delegate void LoadedComplete();
 	
 	public const string RESOUCE_VERSION_FILE = "version.update";

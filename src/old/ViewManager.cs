@@ -124,7 +124,7 @@ namespace old
         /// The panel type must be registered in init. An unregistered type throws
         /// KeyNotFoundException on the lookup below.
         /// </summary>
-        public void showPanel<T>(object data)
+        public void showPanel<T>(object data = null)
         {
             Type clsType = typeof(T);
 
@@ -189,7 +189,7 @@ namespace old
             panel.gameObject.SetActive(false);
         }
 
-        public void showAlert(string msg, PanelAlert.SureHandler sureHandler, PanelAlert.CancelHandler cancelHandler, object param = null)
+        public void showAlert(string msg, PanelAlert.SureHandler sureHandler, PanelAlert.CancelHandler cancelHandler = null, object param = null)
         {
             if (null == panelAlert)
             {
@@ -303,7 +303,7 @@ namespace old
         /// An armor with grade 0 opens the identify panel. Any other grade opens the attribute
         /// panel.
         /// </summary>
-        public void showArmor(UserModel.SysArmor armor, UserModel.SysHero hero)
+        public void showArmor(UserModel.SysArmor armor, UserModel.SysHero hero = null)
         {
             if (armor.grade == 0)
             {
@@ -509,7 +509,7 @@ namespace old
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
         
-            sb.Append("http://203.0.113.10/android/upload_money.php");
+            sb.Append(Main.API_URL + "upload_money.php");
             sb.Append("?user_id=" + GameManager.instance.userModel.userId);
             sb.Append("&user_name=" + WWW.EscapeURL(GameManager.instance.userModel.name));
             sb.Append("&use_type=" + type);

@@ -183,7 +183,7 @@ namespace AssemblyCSharp.Scripts.model.itemobjs
 		}
 
 		//敌人掉落道具判定，其中gainNumDic用来记录哪些活动道具被掉落了,和掉落的数量
-		public bool goodsDrop(int type, Dictionary<int, int> gainNumDic)
+		public bool goodsDrop(int type, Dictionary<int, int> gainNumDic = null)
 		{
 			bool isDropped = false;
 			int len = _exchangeGoodList.Count;

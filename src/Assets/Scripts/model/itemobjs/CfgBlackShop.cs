@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Game;
 using LitJson;
 namespace Assets.Scripts.model.itemobjs
 {

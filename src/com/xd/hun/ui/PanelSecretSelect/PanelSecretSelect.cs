@@ -1,4 +1,3 @@
-using Assets.Scripts.events;
 
 namespace com.xd.hun.ui.PanelSecretSelect {
 

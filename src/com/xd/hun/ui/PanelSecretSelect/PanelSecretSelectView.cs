@@ -1,15 +1,9 @@
-using com.xd.hun.ui.PanelMain;
 using UnityEngine;
 using UnityEngine.Events;
 using com.xd.uicore.List;
-using com.xd.hun.ui.ItemRune;
-using com.xd.hun.bean;
 using UnityEngine.UI;
-using com.xd.builder.logic;
 using Assets.Scripts.model.itemobjs;
-using Assets.Scripts.model.cfgs;
 using com.xd.uicore;
-using com.xd.common;
 using LitJson;
 
 namespace com.xd.hun.ui.PanelSecretSelect

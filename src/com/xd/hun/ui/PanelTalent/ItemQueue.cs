@@ -3,7 +3,6 @@ using com.xd.uicore.List;
 using LitJson;
 using UnityEngine;
 using Assets.Scripts.model.itemobjs;
-using Assets.Scripts.events;
 
 namespace com.xd.hun.ui.PanelTalent {
     /// <summary>

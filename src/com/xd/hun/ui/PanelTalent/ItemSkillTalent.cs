@@ -4,7 +4,6 @@ using com.xd.uicore;
 using LitJson;
 using Assets.Scripts.model.itemobjs;
 using com.xd.uicore.List;
-using Assets.Scripts.events;
 
 namespace com.xd.hun.ui.PanelTalent {
     /// <summary>

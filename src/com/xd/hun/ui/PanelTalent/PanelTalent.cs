@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.model.itemobjs;
-using com.xd.common;
 using LitJson;
 
 namespace com.xd.hun.ui.PanelTalent {

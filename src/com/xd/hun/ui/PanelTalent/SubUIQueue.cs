@@ -1,7 +1,6 @@
 using com.xd.uicore;
 using com.xd.uicore.List;
 using UnityEngine;
-using Assets.Scripts.events;
 using Assets.Scripts.model.itemobjs;
 
 

@@ -1,0 +1,4 @@
+namespace com.xd.uicore.List
+{
+    public delegate void ListChangeHandler();
+}

@@ -1,0 +1,4 @@
+namespace com.xd.utils.numberchooser
+{
+    public delegate void ValueChangeHandler(int value);
+}
