@@ -53,6 +53,7 @@ public class MyJsonUtils
 	public static JsonData getJsonDataByList<T>(List<T> list) where T : IMetaData
 	{
 		JsonData arrayJsonData = new JsonData ();
+		arrayJsonData.SetJsonType (JsonType.Array);
 		foreach (var i in list) {
 			arrayJsonData.Add(i.toJsonData());
 		}
@@ -81,6 +82,7 @@ public class MyJsonUtils
 	public static JsonData getJsonDataByDictionary<T>(Dictionary<int,T> dic) where T : IMetaData
 	{
 		JsonData arrayJsonData = new JsonData ();
+		arrayJsonData.SetJsonType (JsonType.Array);
 		foreach (var i in dic) {
 			arrayJsonData.Add(i.Value.toJsonData());
 		}
@@ -107,6 +109,7 @@ public class MyJsonUtils
 	public static JsonData getIntKeyIntValueJsonData(Dictionary<int,int> dic)
 	{
 		JsonData jd = new JsonData ();
+		jd.SetJsonType (JsonType.Array);
 		foreach (var i in dic) {
 			JsonData jitem = new JsonData();
 			jitem["id"] = i.Key;
