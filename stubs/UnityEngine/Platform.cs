@@ -130,8 +130,8 @@ namespace UnityEngine
         }
     }
 
-    // One line on standard output each (errors, warnings and exceptions prefixed by their type),
-    // then Application.logMessageReceived.
+    // One line on standard output each (errors, warnings and exceptions prefixed by their type;
+    // an exception with its stack, as Unity's console shows it), then Application.logMessageReceived.
     public static class Debug
     {
         public static void Log(object message)
@@ -149,11 +149,10 @@ namespace UnityEngine
             Write(LogType.Error, ToText(message), new System.Diagnostics.StackTrace(1, true).ToString());
         }
 
-        // The line ends with where it was thrown.
+        // The message, then the stack it was thrown from.
         public static void LogException(Exception exception)
         {
             string trace = exception.StackTrace ?? "";
-            string where = trace.Split('\n')[0].Trim();
             Console.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + "\n" + trace);
             Application.Raise(exception.GetType().Name + ": " + exception.Message, trace, LogType.Exception);
         }
