@@ -3451,7 +3451,7 @@ public class UserModel:BaseModel {
 		
 		removeGood(good.id,1);
 		EventsMgr.instance.TriggerEvent(GameEvents.GOOD_NUM_CHANGE,null);		//物品列表变化
-		GameManager.instance.viewManager.showArmor(armor);
+		GameManager.instance.viewManager.showArmor(armor,PanelRole.instance.curHero);
 
 	}
 
