@@ -303,7 +303,7 @@ namespace old
         /// An armor with grade 0 opens the identify panel. Any other grade opens the attribute
         /// panel.
         /// </summary>
-        public void showArmor(UserModel.SysArmor armor, UserModel.SysHero hero = null)
+        public void showArmor(UserModel.SysArmor armor, UserModel.SysHero hero)
         {
             if (armor.grade == 0)
             {
