@@ -52,6 +52,9 @@ public static class Program
         {
             if (Time.time < waitUntil)
             {
+                // Game time runs ahead of real time here, but not ahead of the network.
+                for (int i = 0; UnityHost.RequestsInFlight > 0 && i < 10000; i++)
+                    Thread.Sleep(1);
                 Frame(5);
                 continue;
             }

@@ -49,6 +49,7 @@ namespace BestHTTP
         {
             State = HTTPRequestStates.Processing;
             HTTPUpdateDelegator.CheckInstance();
+            UnityHost.RequestStarted();
             var cancel = new System.Threading.CancellationTokenSource(Timeout);
             client.GetAsync(Uri, cancel.Token).ContinueWith(task =>
             {
@@ -77,6 +78,7 @@ namespace BestHTTP
                     if (callback != null)
                         callback(this, response);
                 });
+                UnityHost.RequestFinished();
             });
             return this;
         }

@@ -23,6 +23,16 @@ namespace UnityEngine
             Engine.posted.Enqueue(a);
         }
 
+        // Requests on the network now (WWW and the BestHTTP stand-in count theirs), so that a host
+        // can let them finish before it moves game time on.
+        static int requests;
+
+        public static int RequestsInFlight { get { return System.Threading.Volatile.Read(ref requests); } }
+
+        public static void RequestStarted() { System.Threading.Interlocked.Increment(ref requests); }
+
+        public static void RequestFinished() { System.Threading.Interlocked.Decrement(ref requests); }
+
         // Set by Application.Quit.
         public static bool QuitRequested { get { return Engine.quitRequested; } }
 

@@ -42,7 +42,10 @@ namespace UnityEngine
         {
             _url = url;
             if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+            {
+                UnityHost.RequestStarted();
                 Task.Run(() => Fetch(form));
+            }
             else
                 ReadFile(url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? url.Substring(7) : url);
         }
@@ -79,6 +82,7 @@ namespace UnityEngine
                 _error = e is OperationCanceledException && !cancel.IsCancellationRequested ? "Request timed out" : e.Message;
             }
             done = true;
+            UnityHost.RequestFinished();
         }
 
         public override bool keepWaiting { get { return !done; } }

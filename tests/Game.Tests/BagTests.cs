@@ -200,7 +200,8 @@ public class BagTests
 
             JsonNode user = Saved(run, "UserProfile");
             Assert.Equal(75, (int)user["packNum"]);
-            Assert.Equal(100, (int)user["money"]);
+            // 600 less the 500 for page 3; battle drops may add diamonds.
+            Assert.InRange((int)user["money"], 100, 599);
             Assert.Equal(1, (int)user["reincarnationLv"]);
             Assert.Equal(new[] { 10000003, 10000004, 10000005 },
                 Saved(run, "armors").AsArray().Select(a => (int)a["sysArmorId"]).Where(id => id < 10000100).OrderBy(id => id));

@@ -3,6 +3,9 @@ using System.Diagnostics;
 using System.IO;
 using GameServer;
 
+// Each test runs the game in real time beside its server: one at a time, so none starves another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Starts the game the way the README's start command does: the start example in its own process,
 /// on a fresh data folder, against a server stand-in that the test starts and can inspect.
