@@ -7,6 +7,7 @@
 //   key <KeyCode>         press a key, e.g. key Escape
 //   wait <seconds>        let that many seconds of game time pass
 //   show <path>           print the texts on screen under a path
+// A path part "Name#n" picks the n-th child of that name, e.g. Content/Item(Clone)#2.
 // End of input or Application.Quit ends the run.
 using System;
 using System.Collections.Concurrent;
@@ -117,15 +118,18 @@ public static class Program
         return 0;
     }
 
-    /// <summary>Finds an existing object by its path under Canvas, without making one.</summary>
+    /// <summary>Finds an existing object by its path under Canvas, without making one. A part
+    /// "Name#n" is the n-th child of that name (list items are all "Item(Clone)").</summary>
     static GameObject Lookup(string path)
     {
         Transform node = canvas.transform;
-        foreach (string name in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
+        foreach (string part in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
         {
+            string[] nameNth = part.Split('#');
+            int nth = nameNth.Length > 1 ? int.Parse(nameNth[1]) : 1;
             Transform next = null;
             for (int i = 0; i < node.childCount && next == null; i++)
-                if (node.GetChild(i).name == name)
+                if (node.GetChild(i).name == nameNth[0] && --nth == 0)
                     next = node.GetChild(i);
             if (next == null)
                 throw new ArgumentException("nothing at " + path);
