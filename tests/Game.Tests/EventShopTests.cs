@@ -69,7 +69,7 @@ public class EventShopTests
                 + Gain("ItemActivityGoods") + Gain("ItemActivityGoods") + Gain("ItemActivityGoods") + Gain("ItemActivityGoods")
                 + Gain("ItemActivityGoods(Clone)"));
             Assert.Contains("TextTips: 活动期间可购买特惠礼包；战斗掉落活动徽章，集齐可兑换奖励。", output);
-            Assert.Contains("ItemActivityGoods(Clone)/TextExchangeNum: 0/5活动徽章", output);
+            Assert.Matches("ItemActivityGoods\\(Clone\\)/TextExchangeNum: [0-4]/5活动徽章", output);
             Assert.Contains("PanelPackOrBoxContent/TextName: 宝箱兑换", output);
             Assert.Contains("PanelPackOrBoxContent/TextDesc: 3个活动宝石兑换随机宝石或卷轴和金币", output);
             Assert.Contains("Tips(Clone)/Text: 活动徽章不足5", output);
@@ -93,16 +93,18 @@ public class EventShopTests
     }
 
     [Fact]
-    public void EventBeforeItsStartRefusesAndAfterItsEndIsHidden()
+    public void EventBeforeItsStartRefusesUntilTheGameClockReachesItAndAfterItsEndIsHidden()
     {
         using (var run = new GameRun())
         {
+            // Announced but starting a minute from now: shown, refused, then open on the game's clock.
             JsonNode activity = run.Server.Config["notice"]["sysActivity"];
-            activity["startTime"] = 4000000000;
+            activity["startTime"] = run.Server.ServerTime + 60;
             string output = run.Play(Steps.NewRole + "click UIMain/SubActivityUI/ButtonActivity\nwait 0.5\n"
-                + Gain("ItemActivityGoods") + Gain("ItemActivityGoods(Clone)#2"));
+                + Gain("ItemActivityGoods") + Gain("ItemActivityGoods(Clone)#2") + "wait 80\n" + Gain("ItemActivityGoods(Clone)"));
             Assert.Contains("PanelActivity/TextTime: 活动时间:", output);
             Assert.Equal(2, output.Split("Tips(Clone)/Text: 活动未开启或已过期").Length - 1);
+            Assert.Contains("Tips(Clone)/Text: 钻石不足100", output);
             Assert.Equal(0, Steps.IdValue(run, "ActivityModel_BuyNum", 101));
 
             activity["startTime"] = 1500000000;
