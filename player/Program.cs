@@ -12,6 +12,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -37,6 +38,8 @@ public static class Program
             Environment.SetEnvironmentVariable("GAME_CDN_URL", server.CdnUrl);
             Environment.SetEnvironmentVariable("GAME_LOG_URL", server.LogUrl);
         }
+        long serverOffset = server == null ? 0 : server.TimeOffsetSeconds;
+        Stopwatch realTime = Stopwatch.StartNew();
         BuildScene();
 
         var commands = new BlockingCollection<string>();
@@ -51,6 +54,11 @@ public static class Program
         float waitUntil = 0;
         while (!UnityHost.QuitRequested)
         {
+            // Game time runs ahead of real time during waits, and so does the game's clock, which
+            // it ticks: the server's clock follows game time too, so the two stay in step (the CD
+            // key reply is only good for ten seconds on the game's clock).
+            if (server != null)
+                server.TimeOffsetSeconds = serverOffset + (long)(Time.time - realTime.Elapsed.TotalSeconds);
             if (Time.time < waitUntil)
             {
                 Frame(5);
