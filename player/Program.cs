@@ -7,10 +7,12 @@
 //   key <KeyCode>         press a key, e.g. key Escape
 //   wait <seconds>        let that many seconds of game time pass
 //   show <path>           print the texts on screen under a path
+// A path part "Name#n" picks the n-th child of that name, e.g. Content/Item(Clone)#2.
 // End of input or Application.Quit ends the run.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -36,6 +38,8 @@ public static class Program
             Environment.SetEnvironmentVariable("GAME_CDN_URL", server.CdnUrl);
             Environment.SetEnvironmentVariable("GAME_LOG_URL", server.LogUrl);
         }
+        long serverOffset = server == null ? 0 : server.TimeOffsetSeconds;
+        Stopwatch realTime = Stopwatch.StartNew();
         BuildScene();
 
         var commands = new BlockingCollection<string>();
@@ -50,6 +54,11 @@ public static class Program
         float waitUntil = 0;
         while (!UnityHost.QuitRequested)
         {
+            // Game time runs ahead of real time during waits, and so does the game's clock, which
+            // it ticks: the server's clock follows game time too, so the two stay in step (the CD
+            // key reply is only good for ten seconds on the game's clock).
+            if (server != null)
+                server.TimeOffsetSeconds = serverOffset + (long)(Time.time - realTime.Elapsed.TotalSeconds);
             if (Time.time < waitUntil)
             {
                 // Game time runs ahead of real time here, but not ahead of the network.
@@ -120,15 +129,18 @@ public static class Program
         return 0;
     }
 
-    /// <summary>Finds an existing object by its path under Canvas, without making one.</summary>
+    /// <summary>Finds an existing object by its path under Canvas, without making one. A part
+    /// "Name#n" is the n-th child of that name (list items are all "Item(Clone)").</summary>
     static GameObject Lookup(string path)
     {
         Transform node = canvas.transform;
-        foreach (string name in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
+        foreach (string part in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
         {
+            string[] nameNth = part.Split('#');
+            int nth = nameNth.Length > 1 ? int.Parse(nameNth[1]) : 1;
             Transform next = null;
             for (int i = 0; i < node.childCount && next == null; i++)
-                if (node.GetChild(i).name == name)
+                if (node.GetChild(i).name == nameNth[0] && --nth == 0)
                     next = node.GetChild(i);
             if (next == null)
                 throw new ArgumentException("nothing at " + path);
