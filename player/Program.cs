@@ -84,18 +84,20 @@ public static class Program
         string[] words = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
             return 0;
+        // Paths may hold spaces ("Scroll View"): click and show take the rest of the line.
+        string rest = command.Trim().Substring(words[0].Length).Trim();
         try
         {
             switch (words[0])
             {
                 case "click":
-                    UnityHost.Click(Lookup(words[1]));
+                    UnityHost.Click(Lookup(rest));
                     break;
                 case "type":
                     UnityHost.Type(Lookup(words[1]), words.Length > 2 ? words[2] : "");
                     break;
                 case "drag":
-                    UnityHost.Drag(Lookup(words[1]), Lookup(words[2]));
+                    DragPaths(rest);
                     break;
                 case "key":
                     UnityHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
@@ -103,7 +105,7 @@ public static class Program
                 case "wait":
                     return Time.time + float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
                 case "show":
-                    Show(Lookup(words.Length > 1 ? words[1] : ""), words.Length > 1 ? words[1] : "Canvas");
+                    Show(Lookup(rest), rest.Length > 0 ? rest : "Canvas");
                     break;
                 default:
                     Console.WriteLine("unknown command: " + words[0]);
@@ -115,6 +117,26 @@ public static class Program
             Console.WriteLine("! " + e.Message);
         }
         return 0;
+    }
+
+    /// <summary>Drags between the two paths of "from to", split at the space where both exist.</summary>
+    static void DragPaths(string paths)
+    {
+        for (int i = paths.IndexOf(' '); i > 0; i = paths.IndexOf(' ', i + 1))
+        {
+            GameObject from = Find(paths.Substring(0, i)), to = Find(paths.Substring(i + 1));
+            if (from != null && to != null)
+            {
+                UnityHost.Drag(from, to);
+                return;
+            }
+        }
+        throw new ArgumentException("nothing at " + paths);
+    }
+
+    static GameObject Find(string path)
+    {
+        try { return Lookup(path); } catch (ArgumentException) { return null; }
     }
 
     /// <summary>Finds an existing object by its path under Canvas, without making one.</summary>

@@ -67,9 +67,10 @@ namespace UnityEngine
         // Pointer down on from, held there 0.4 s of game time (long presses start drags), moved
         // over to, one frame, then released. While the pointer is over to, to (and what is under
         // it) gets a position of its own, so the drag code's hit test picks to and nothing else.
+        // to may be inactive: a hidden drop area (its highlight image) still has its place.
         public static void Drag(GameObject from, GameObject to)
         {
-            if (!Usable(from, "Drag") || !Usable(to, "Drag")) return;
+            if (!Usable(from, "Drag") || to == null) return;
             PointerEventData e = Pointer(from);
             Input.pointerHeld = true;
             GameObject pressed = PointerDown(from, e) ?? from;
