@@ -300,8 +300,9 @@ public class RuneModel : BaseModel {
                 }
                 int sameGradeCount = 0;//相同品质的符文数量
                 for (int i = 0, il = sysRuneList.Count; i < il; i++) {
-                    sameGradeCount += sysRuneList[i].count;
-                    // Only the free slots need stock: with two slots set, three more are enough.
+                    sameGradeCount += sysRuneList[i].useableCount;
+                    // Only the free slots need stock, and runes already in a slot do not count: with two
+                    // slots set, three more free runes are enough.
                     if (sameGradeCount >= MAX_FUSION_POS - setedFusionPosNum) {
                         grade = sysRuneList[i].grade;
                         canFind = true;
