@@ -7,6 +7,7 @@
 //   key <KeyCode>         press a key, e.g. key Escape
 //   wait <seconds>        let that many seconds of game time pass
 //   show <path>           print the texts on screen under a path
+// A path's part may end in #n for the n-th child of that name (list items are clones of one name).
 // End of input or Application.Quit ends the run.
 using System;
 using System.Collections.Concurrent;
@@ -143,11 +144,18 @@ public static class Program
     static GameObject Lookup(string path)
     {
         Transform node = canvas.transform;
-        foreach (string name in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
+        foreach (string part in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
         {
+            // "Name#3" is the third child of that name: lists clone their items under one name.
+            string name = part;
+            int hash = part.LastIndexOf('#'), nth;
+            if (hash <= 0 || !int.TryParse(part.Substring(hash + 1), out nth))
+                nth = 1;
+            else
+                name = part.Substring(0, hash);
             Transform next = null;
             for (int i = 0; i < node.childCount && next == null; i++)
-                if (node.GetChild(i).name == name)
+                if (node.GetChild(i).name == name && --nth == 0)
                     next = node.GetChild(i);
             if (next == null)
                 throw new ArgumentException("nothing at " + path);
