@@ -1,4 +1,3 @@
-using System.Linq;
 using Xunit;
 
 public class RuneTests
@@ -43,7 +42,7 @@ public class RuneTests
                 + "click " + Puton + "ButtonMix\nclick PanelRuneBag/ToggleType_2\nwait 0.3\n"
                 + "drag " + Item + " " + Mix + "ItemRuneMaterial_1\ndrag " + Item + " " + Mix + "ItemRuneMaterial_2\nwait 0.3\nshow " + Mix + "ToggleMoney\n"
                 + "click " + Mix + "ButtonMixMoney\nwait 0.3\nshow PanelAlert\nclick PanelAlert/ButtonSure\n" + Tip
-                + "click " + Mix + "ButtonCancel\nclick " + Puton + "ButtonUpgrade\nclick " + Fusion + "ButtonAuto\nwait 0.3\nclick " + Fusion + "ButtonUpgrade\nwait 0.3\nshow PanelAlert\nclick PanelAlert/ButtonSure\n" + Tip);
+                + "click " + Mix + "ButtonCancel\nclick " + Puton + "ButtonUpgrade\nclick PanelRuneBag/ToggleType_4\nclick " + Fusion + "ButtonAuto\nwait 0.3\nshow " + List + "\nclick " + Fusion + "ButtonUpgrade\nwait 0.3\nshow PanelAlert\nclick PanelAlert/ButtonSure\n" + Tip);
 
             // The filter shows the blue runes only; a drag puts one on blue slot 2 and a
             // double-click takes it off again; a double-click on 攻击·2阶 puts it on red slot 1.
@@ -54,6 +53,8 @@ public class RuneTests
             Assert.Contains("PanelUnlockBag/TextDesc: 是否使用<color=yellow>60</color>            开启符文槽", output);
             Assert.Contains("Tips(Clone)/Text: 解锁成功", output);
             Assert.Contains("PanelRuneDetail/TextName: 攻击符文·2阶", output);
+            // Auto-fill takes five of the six 攻击·1阶 for the fusion.
+            Assert.Contains(Item + "(Clone)/TextName: 攻击符文·1阶\n" + Item + "(Clone)/TextAttri_1: 攻击+20\n" + Item + "(Clone)/TextNum: 1\n", output);
             Assert.Contains("PanelAlert/TextDesc: 确定熔炼?", output);
             Assert.Contains("Tips(Clone)/Text: 恭喜熔炼获得 ", output);
             Assert.Contains(Mix + "ToggleMoney/Label: 钻石融合 100钻石", output);
@@ -62,10 +63,7 @@ public class RuneTests
 
             Assert.Equal("[]", SaveEdit.Get(run, "RuneModel_PutonRuneData"));
             Assert.Equal("[{\"id\":10006,\"value\":6}]", SaveEdit.Get(run, "RuneModel_MoneyUnlockData"));
-            var runes = SaveEdit.Counts(run, "RuneModel_RuneData", "cfgRuneId", "count");
-            Assert.Equal(1, runes.Count(1000006006));
-            // Five 攻击·1阶 went into the fusion; the new rune is a random one.
-            Assert.Equal(6 + 2 + 3 + 1 - 5 + 1 - 2 + 1, runes.Values.Sum());
+            Assert.Equal(1, SaveEdit.Counts(run, "RuneModel_RuneData", "cfgRuneId", "count").Count(1000006006));
         }
     }
 
@@ -99,10 +97,9 @@ public class RuneTests
             Assert.Contains("Tips(Clone)/Text: 材料不足，无法融合", output);
 
             Assert.Equal("[]", SaveEdit.Get(run, "RuneModel_MoneyUnlockData"));
+            // Nothing was used up (the level battle may drop runes meanwhile).
             var runes = SaveEdit.Counts(run, "RuneModel_RuneData", "cfgRuneId", "count");
-            Assert.Equal(2, runes.Count(2));
-            Assert.Equal(2, runes.Count(7));
-            Assert.Equal(1, runes.Count(1));
+            Assert.True(runes.Count(2) >= 2 && runes.Count(7) >= 2 && runes.Count(1) >= 1);
         }
     }
 }
