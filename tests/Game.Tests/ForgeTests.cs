@@ -9,6 +9,11 @@ using Xunit;
 /// </summary>
 public static class SaveEdit
 {
+    // GameRun's start and login with more time for their network steps, which need real time
+    // (short when several tests play side by side); the level battle only runs after them.
+    public const string NewRole = "wait 40\nclick UILoading/ButtonStart\nwait 20\ntype UICreateRole/InputFieldName Hero\nclick UICreateRole/ButtonCreate\nwait 20\n";
+    public const string Login = "wait 40\nclick UILoading/ButtonStart\nwait 20\n";
+
     static string PrefsPath(GameRun run)
     {
         return Path.Combine(run.DataDir, "persistent", "PlayerPrefs.json");
@@ -57,8 +62,9 @@ public class ForgeTests
     const string Gems = "PanelForged/EmbedUI/Scroll View/Viewport/Content/";
     // The scene held ToggleEmbed off; the stand-in's toggles start on, so the first click turns it off.
     const string OpenEmbed = "click PanelForged/ToggleEmbed\nclick PanelForged/ToggleEmbed\nwait 0.3\n";
-    // A tip shows 0.2 s after it is raised, for one second.
-    const string Tip = "wait 0.3\nshow\n";
+    // Tips show one after another, 0.2 s apart, for one second each; the level battle's reward
+    // tips may be queued first, so the screen is looked at twice.
+    const string Tip = "wait 0.3\nshow\nwait 0.5\nshow\n";
 
     static JsonNode Part(GameRun run, int part)
     {
@@ -70,13 +76,10 @@ public class ForgeTests
     {
         using (var run = new GameRun())
         {
-            // A new role has 100 gold: strengthening costs 200.
-            string output = run.Play(GameRun.NewRole + "click UIMain/ButtonDifficult\nwait 1\nclick PanelForged/StrongUI/ButtonStong1\nwait 0.3\nshow\n");
-            Assert.Contains("Tips(Clone)/Text: 金币不足200", output);
-
+            run.Play(SaveEdit.NewRole);
             SaveEdit.Profile(run, ("exp", 100000), ("gold", 1000000), ("money", 1000));
             SaveEdit.Set(run, "goods", "[{\"cfgGoodId\":90700,\"count\":50},{\"cfgGoodId\":90400,\"count\":10},{\"cfgGoodId\":90100,\"count\":2},{\"cfgGoodId\":90200,\"count\":1}]");
-            output = run.Play(GameRun.Login + "click UIMain/ButtonDifficult\nwait 1\n"
+            string output = run.Play(SaveEdit.Login + "click UIMain/ButtonDifficult\nwait 1\n"
                 + "click PanelForged/StrongUI/ButtonStong1\n" + Tip
                 + "click PanelForged/StrongUI/ButtonStong5\nwait 0.3\nclick PanelForged/StrongUI/ButtonUpgrade\n" + Tip
                 + OpenEmbed
@@ -104,33 +107,36 @@ public class ForgeTests
     }
 
     [Fact]
-    public void ForgeRefusesBeyondThePlayerLevelWithoutStonesAndOnLockedHoles()
+    public void ForgeRefusesBeyondThePlayerLevelWithoutGoldOrStonesAndOnLockedHoles()
     {
         using (var run = new GameRun())
         {
-            run.Play(GameRun.NewRole);
-            // Level 10: gem hole 2 opens at level 30. Part 1 at level 5 and part 2 at level 10
-            // wait for an upgrade; part 3 at level 0 is strengthened.
-            SaveEdit.Profile(run, ("exp", 3100), ("gold", 1000000), ("money", 0));
+            run.Play(SaveEdit.NewRole);
+            // Level 11 and 60000 gold: gem hole 2 opens at level 30. Part 1 (level 5) and part 2
+            // (level 10) wait for an upgrade; part 3 (level 0) and part 4 (level 11) are strengthened.
+            SaveEdit.Profile(run, ("exp", 4100), ("gold", 60000), ("money", 0));
             SaveEdit.Set(run, "goods", "[{\"cfgGoodId\":90700,\"count\":2},{\"cfgGoodId\":90100,\"count\":1}]");
             // The parts are saved once the forge first shows them; here they are written in full.
             JsonNode role = JsonNode.Parse(SaveEdit.Get(run, "Role"));
             var parts = new JsonArray();
             for (int i = 1; i <= 6; i++)
-                parts.Add(new JsonObject { ["part"] = i, ["level"] = i == 1 ? 5 : i == 2 ? 10 : 0, ["cfgStone1Id"] = 0, ["cfgStone2Id"] = 0, ["cfgStone3Id"] = 0, ["sysArmorId"] = 0 });
+                parts.Add(new JsonObject { ["part"] = i, ["level"] = i == 1 ? 5 : i == 2 ? 10 : i == 4 ? 11 : 0, ["cfgStone1Id"] = 0, ["cfgStone2Id"] = 0, ["cfgStone3Id"] = 0, ["sysArmorId"] = 0 });
             role["parts"] = parts;
             SaveEdit.Set(run, "Role", role.ToJsonString());
 
-            string output = run.Play(GameRun.Login + "click UIMain/ButtonDifficult\nwait 1\n"
+            string output = run.Play(SaveEdit.Login + "click UIMain/ButtonDifficult\nwait 1\n"
                 + "click PanelForged/StrongUI/ButtonUpgrade\n" + Tip
                 + "click PanelForged/ArmorUI/ItemArmorForged2\nclick PanelForged/StrongUI/ButtonUpgrade\n" + Tip
                 + "click PanelForged/ArmorUI/ItemArmorForged3\nclick PanelForged/StrongUI/ButtonStong5\n" + Tip
+                + "click PanelForged/ArmorUI/ItemArmorForged4\nclick PanelForged/StrongUI/ButtonStong1\n" + Tip
+                + "click PanelForged/ArmorUI/ItemArmorForged3\n"
                 + OpenEmbed
                 + "drag " + Gems + "ItemStoneNum " + Embed + "ItemStone2\nwait 0.3\n"
                 + "click " + Embed + "ItemStone2\nwait 0.3\nshow PanelUnlockBag\nclick PanelUnlockBag/ButtonSure\n" + Tip);
 
             Assert.Contains("进阶石不足3", output);
-            Assert.Contains("强化等级超过玩家等级,无法进阶", output);
+            Assert.Contains("金币不足100000", output);
+            Assert.Contains("强化等级超过玩家等级,无法强化", output);
             Assert.Contains("强化石不足30", output);
             Assert.Contains("PanelUnlockBag/TextDesc: 是否使用<color=yellow>100</color>", output);
             Assert.Contains("钻石不足100", output);
@@ -138,6 +144,7 @@ public class ForgeTests
             Assert.Equal(5, (int)Part(run, 1)["level"]);
             Assert.Equal(10, (int)Part(run, 2)["level"]);
             Assert.Equal(0, (int)Part(run, 3)["level"]);
+            Assert.Equal(11, (int)Part(run, 4)["level"]);
             Assert.Equal(0, (int)Part(run, 3)["cfgStone2Id"]);
             Assert.Equal("[]", SaveEdit.Get(run, "unlockhole"));
         }

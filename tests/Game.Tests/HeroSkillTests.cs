@@ -7,7 +7,7 @@ public class HeroSkillTests
     const string SlotUI = "PanelSkill/PlayerSkillUI";
     const string Slots = SlotUI + "/";
     // Level 10 (reincarnation 0): skills 1 重击, 3 铁壁, 2 横扫, 4 狂怒 and 6 嗜血 are unlocked, 5 破甲 at 12.
-    const string Open = GameRun.Login + "click UIMain/ButtonSkill\nwait 1\n";
+    const string Open = SaveEdit.Login + "click UIMain/ButtonSkill\nwait 1\n";
 
     static string SkillPos(GameRun run)
     {
@@ -19,7 +19,7 @@ public class HeroSkillTests
     {
         using (var run = new GameRun())
         {
-            run.Play(GameRun.NewRole);
+            run.Play(SaveEdit.NewRole);
             SaveEdit.Profile(run, ("exp", 3100));
             string output = run.Play(Open
                 + "drag " + Skills + "ItemSkill " + Slots + "ItemPlayerSkill1\n"
@@ -43,7 +43,7 @@ public class HeroSkillTests
     {
         using (var run = new GameRun())
         {
-            run.Play(GameRun.NewRole);
+            run.Play(SaveEdit.NewRole);
             SaveEdit.Profile(run, ("exp", 3100));
             // 重击 and 横扫 are both damage skills: the second one takes the first one's place.
             // 嗜血 (#4) is passive and is not cast from a slot. The same skill dropped on its own

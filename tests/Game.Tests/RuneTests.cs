@@ -7,16 +7,17 @@ public class RuneTests
     const string Puton = "PanelRuneBag/SubUIPuton/";
     const string Fusion = "PanelRuneBag/SubUIUpgrade/";
     const string Mix = "PanelRuneBag/SubUIMix/";
-    const string Open = GameRun.Login + "click UIMain/ButtonRole\nwait 1\nclick PanelRole/ButtonRune\nwait 0.3\n";
+    const string Open = SaveEdit.Login + "click UIMain/ButtonRole\nwait 1\nclick PanelRole/ButtonRune\nwait 0.3\n";
     // Rune items hold a single click back for the double-click time (0.5 s).
     const string Click = "wait 0.6\n";
-    // A tip shows 0.2 s after the one before it, for one second.
-    const string Tip = "wait 0.5\nshow\n";
+    // Tips show one after another, 0.2 s apart, for one second each; the level battle's reward
+    // tips may be queued first, so the screen is looked at twice.
+    const string Tip = "wait 0.4\nshow\nwait 0.5\nshow\n";
 
     static GameRun NewRole(long exp, long money, string runes)
     {
         var run = new GameRun();
-        run.Play(GameRun.NewRole);
+        run.Play(SaveEdit.NewRole);
         SaveEdit.Profile(run, ("exp", exp), ("gold", 1000000), ("money", money));
         SaveEdit.Set(run, "RuneModel_RuneData", runes);
         return run;

@@ -8,20 +8,22 @@ public class TalentTests
     // Talent 1 力量 (no prerequisite, level 1, 1000 gold); talent 2 坚韧 (力量 Lv1, level 3, 1000 gold).
     const string Strength = "click " + Talents + "ItemTalent_1\nwait 0.5\n";
     const string Toughness = "click " + Talents + "ItemTalent_2\nwait 0.5\n";
-    const string Start = "click PanelTalentDetail/ButtonStart\nwait 0.5\nshow\nclick PanelTalentDetail/ButtonClose\n";
+    // Tips show 0.2 s apart for one second each, after any reward tips of the level battle.
+    const string Tip = "wait 0.3\nshow\nwait 0.5\nshow\n";
+    const string Start = "click PanelTalentDetail/ButtonStart\n" + Tip + "click PanelTalentDetail/ButtonClose\n";
 
     [Fact]
     public void TalentsAreStudiedInTheQueueAndSpedUp()
     {
         using (var run = new GameRun())
         {
-            run.Play(GameRun.NewRole);
+            run.Play(SaveEdit.NewRole);
             SaveEdit.Profile(run, ("exp", 3100), ("gold", 100000), ("money", 1000));
-            string output = run.Play(GameRun.Login + Open
+            string output = run.Play(SaveEdit.Login + Open
                 + Strength + "show PanelTalentDetail\nclick PanelTalentDetail/ButtonStart\nwait 0.5\nshow " + Queues + "FixedListQueueFree/ItemQueue_1\nclick PanelTalentDetail/ButtonClose\n"
                 + Toughness + Start
                 + "wait 62\nshow " + Talents + "ItemTalent_1\n"
-                + Toughness + "click PanelTalentDetail/ButtonStart\nwait 0.5\nclick PanelTalentDetail/ButtonSpeedUp\nwait 0.3\nshow PanelAlert\nclick PanelAlert/ButtonSure\nwait 0.5\nshow\nclick PanelTalentDetail/ButtonClose\n"
+                + Toughness + "click PanelTalentDetail/ButtonStart\nwait 0.5\nclick PanelTalentDetail/ButtonSpeedUp\nwait 0.3\nshow PanelAlert\nclick PanelAlert/ButtonSure\n" + Tip + "click PanelTalentDetail/ButtonClose\n"
                 + "click " + Queues + "FixedListQueueVip/ItemQueue_1/ButtonOpen\nwait 0.3\nshow PanelVip/TextPrice\nclick PanelVip/ButtonClose\n"
                 + "click " + Queues + "FixedListQueueMoney/ItemQueue_1/ButtonOpen\nwait 0.3\nshow PanelAlert\nclick PanelAlert/ButtonSure\nwait 0.3\n");
 
@@ -48,21 +50,21 @@ public class TalentTests
         using (var run = new GameRun())
         {
             // A new role: level 1, no gold.
-            string output = run.Play(GameRun.NewRole + Open + Strength + Start + Toughness + Start);
+            string output = run.Play(SaveEdit.NewRole + Open + Strength + Start + Toughness + Start);
             Assert.Contains("Tips(Clone)/Text: 金币不足，无法研究", output);
             Assert.Contains("Tips(Clone)/Text: 玩家等级不足，无法研究", output);
             Assert.Equal("[]", SaveEdit.Get(run, "TalentModel_QueueData"));
 
             SaveEdit.Profile(run, ("exp", 3100), ("gold", 1500), ("money", 0));
-            output = run.Play(GameRun.Login + Open + Toughness + Start + Strength
-                + "click PanelTalentDetail/ButtonStart\nwait 0.5\nclick PanelTalentDetail/ButtonSpeedUp\nwait 0.5\nshow\n");
+            output = run.Play(SaveEdit.Login + Open + Toughness + Start + Strength
+                + "click PanelTalentDetail/ButtonStart\nwait 0.5\nclick PanelTalentDetail/ButtonSpeedUp\n" + Tip);
             Assert.Contains("Tips(Clone)/Text: 前置天赋等级不足,无法研究", output);
             Assert.Contains("Tips(Clone)/Text: 钻石不足1", output);
             Assert.Contains("\"cfg_talent_id\":1,\"start_level\":0", SaveEdit.Get(run, "TalentModel_QueueData"));
 
             // An hour later on the server: the study finished while the game was closed.
             run.Server.TimeOffsetSeconds = 3600;
-            run.Play(GameRun.Login + "wait 2\n");
+            run.Play(SaveEdit.Login + "wait 2\n");
             Assert.Equal("[{\"cfg_talent_id\":1,\"level\":1}]", SaveEdit.Get(run, "TalentModel_TalentData"));
             Assert.Equal("[]", SaveEdit.Get(run, "TalentModel_QueueData"));
         }
