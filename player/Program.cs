@@ -39,6 +39,10 @@ public static class Program
             Environment.SetEnvironmentVariable("GAME_CDN_URL", server.CdnUrl);
             Environment.SetEnvironmentVariable("GAME_LOG_URL", server.LogUrl);
         }
+        // A fixed seed (UNITY_RANDOM_SEED) makes a run repeat itself, as the tests want.
+        string seed = Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED");
+        if (seed != null)
+            UnityEngine.Random.InitState(int.Parse(seed));
         long serverOffset = server == null ? 0 : server.TimeOffsetSeconds;
         Stopwatch realTime = Stopwatch.StartNew();
         BuildScene();

@@ -40,6 +40,7 @@ public sealed class GameRun : IDisposable
             RedirectStandardError = true,
         };
         start.Environment["UNITY_DATA_DIR"] = DataDir;
+        start.Environment["UNITY_RANDOM_SEED"] = "1";
         start.Environment["GAME_SERVER_URL"] = Server.ApiUrl;
         start.Environment["GAME_API_URL"] = Server.ApiUrl;
         start.Environment["GAME_CDN_URL"] = Server.CdnUrl;
