@@ -170,8 +170,27 @@ namespace UnityEngine.UI
             {
                 if (_isOn == value) return;
                 _isOn = value;
+                if (value && inGroup)
+                    foreach (Toggle other in Siblings<Toggle>())
+                        if (other != this) other.isOn = false;
                 _onValueChanged.Invoke(value);
             }
+        }
+
+        // The scene put the toggles that sit beside a ToggleGroup into that group: turning one on
+        // turns the others off, and a click leaves the one that is on as it is.
+        internal bool inGroup
+        {
+            get { return Siblings<ToggleGroup>().Count > 0; }
+        }
+
+        List<T> Siblings<T>()
+        {
+            List<T> list = new List<T>();
+            Transform parent = transform.parent;
+            for (int i = 0; parent != null && i < parent.childCount; i++)
+                list.AddRange(parent.GetChild(i).GetComponents<T>());
+            return list;
         }
     }
 

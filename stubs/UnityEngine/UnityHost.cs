@@ -45,7 +45,8 @@ namespace UnityEngine
 
         // Pointer down, up and click on go (each goes to the nearest object up from go that
         // handles it): IPointerDownHandler/IPointerUpHandler, EventTrigger.OnPointerClick, then
-        // Button.onClick if the Button is interactable, or a flip of an interactable Toggle.
+        // Button.onClick if the Button is interactable, or a flip of an interactable Toggle (one
+        // that is on in a group stays on).
         public static void Click(GameObject go)
         {
             if (!Usable(go, "Click")) return;
@@ -60,7 +61,7 @@ namespace UnityEngine
                 Button b = c as Button;
                 if (b != null && b.interactable) Guard(() => b.onClick.Invoke());
                 Toggle t = c as Toggle;
-                if (t != null && t.interactable) Guard(() => t.isOn = !t.isOn);
+                if (t != null && t.interactable && !(t.isOn && t.inGroup)) Guard(() => t.isOn = !t.isOn);
             }
         }
 
