@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
+[Collection("Battles")]
 public class ArenaTests
 {
     const string Open = "click UIMain/ButtonRank\nwait 2\n";
@@ -69,7 +70,8 @@ public class ArenaTests
 
             // Rival, a second game at player level 20 with 100 diamonds, beats rank 1 and takes it, then buys back the
             // attempts and uploads its stronger self.
-            string rival = PlayOther(run, BossTests.NewRole.Replace("Hero", "Rival") + BossTests.Redeem(run, "RIVAL", 100, "7,2,20")
+            PlayOther(run, GameRun.NewRole.Replace("Hero", "Rival"));
+            string rival = PlayOther(run, GameRun.Login + BossTests.Redeem(run, "RIVAL", 100, "7,2,20")
                 + Open + "show PanelArenaPlayer\nclick " + Row1 + "/ButtonBattle\nwait 2\nshow UIMain/AnotherPlayer\n" + Result
                 + Open + "show PanelArenaPlayer\nshow UIMain/Attri1\nclick PanelArenaPlayer/ButtonAdd\nclick PanelAlert/ButtonSure\nwait 0.5\n"
                 + "show PanelArenaPlayer/TextLeftNum\nshow UIMain/Attri1\nclick PanelArenaPlayer/ButtonUpdate\n" + Tips);

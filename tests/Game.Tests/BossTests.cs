@@ -2,14 +2,12 @@ using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
+[Collection("Battles")]
 public class BossTests
 {
-    /// <summary>A new role, without the waits after it: the CD key reply is checked against the game's clock, which
-    /// runs ahead of the server's while game time runs fast, by at most 10 seconds.</summary>
-    public const string NewRole = "wait 15\nclick UILoading/ButtonStart\nwait 5\ntype UICreateRole/InputFieldName Hero\nclick UICreateRole/ButtonCreate\nwait 1\n";
-
     /// <summary>Settings → CD key: redeems a key the test adds to the server stand-in. Packs of type 7 are the game's
-    /// own level jumps (7,1,n game level; 7,2,n player level).</summary>
+    /// own level jumps (7,1,n game level; 7,2,n player level). Given right after GameRun.Login: the reply is checked
+    /// against the game's clock, which runs ahead of the server's while game time runs fast, by at most 10 seconds.</summary>
     public static string Redeem(GameRun run, string code, int money, string packs)
     {
         run.Server.Config["cdKeys"][code] = new JsonObject { ["money"] = money, ["packs"] = packs, ["productId"] = "" };
@@ -35,7 +33,8 @@ public class BossTests
         {
             // Level 4 with a strong hero: the next win reaches boss level 5 and turns the boss button on.
             run.Server.Config["notice"]["bossLimitTime"] = 2;
-            string lost = run.Play(NewRole + Redeem(run, "BOSS", 0, "7,1,4|7,2,10") + "wait 20\n" + ChallengeBoss);
+            run.Play(GameRun.NewRole);
+            string lost = run.Play(GameRun.Login + Redeem(run, "BOSS", 0, "7,1,4|7,2,10") + "wait 20\n" + ChallengeBoss);
             // Out of time: nothing won, and the battle stays at level 4 with the boss still to beat.
             Assert.Contains("PanelBossResult/TextExp: 经 验:  0(+0)", lost);
             Assert.Equal("4", Profile(run.DataDir, "gameLv"));

@@ -2,6 +2,7 @@ using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
+[Collection("Battles")]
 public class SecretTests
 {
     const string Row1 = "PanelSecret/ScrollLevelView/Viewport/Content/ItemSecretLevel";
@@ -54,7 +55,8 @@ public class SecretTests
     {
         using (var run = new GameRun())
         {
-            string output = run.Play(BossTests.NewRole + BossTests.Redeem(run, "GEMS", 15, "7,1,8|7,2,20") + Stone
+            run.Play(GameRun.NewRole);
+            string output = run.Play(GameRun.Login + BossTests.Redeem(run, "GEMS", 15, "7,1,8|7,2,20") + Stone
                 + "click " + Row1 + "/ButtonBattle\nwait 30\nclick PanelBossResult/ButtonClose\n"
                 + "click " + Row1 + "/ButtonGain\nwait 0.5\nclick " + Row1 + "/ButtonGain\nwait 0.5\nshow " + Row1 + "\n"
                 + "click " + Row1 + "/ButtonGain\nwait 0.5\nshow PanelAlert\nclick PanelAlert/ButtonSure\nwait 0.5\nshow UIMain/Attri1\n"
