@@ -60,9 +60,7 @@ public class BattlePlayerData {
 		var _skillRelease = new SysArenaSkill();
 		_skillRelease.pos = pos;
 		_skillRelease.cfgSkillId = skillPos.cfgSkillId;
-		// The cast binds tighter than the multiply, so the CD is cut to whole units before
-		// scaling: 2.7 becomes 2, giving 20000.
-		_skillRelease.cd = (int)GameManager.instance.userModel.getSkillCd(skillPos.cfgSkill)*10000;
+		_skillRelease.cd = (int)(GameManager.instance.userModel.getSkillCd(skillPos.cfgSkill)*10000);
 		releaseSkillDic.Add(_skillRelease.pos, _skillRelease);
 		return _skillRelease.cfgSkillId;
 	}
