@@ -10,7 +10,7 @@ public class ArenaTests
 {
     const string Open = "click UIMain/ButtonRank\nwait 2\n";
     const string Row1 = "PanelArenaPlayer/ScrollViewPlayer/Viewport/Content/ItemArenaPlayer";
-    const string Tips = "wait 0.4\nshow\nwait 0.4\nshow\nwait 0.4\nshow\nwait 0.4\nshow\nwait 0.4\nshow\n";
+    const string Tips = BossTests.Tips;
     const string Result = "wait 5\nshow PanelBossResult\nwait 5\nshow PanelBossResult\nwait 5\nshow PanelBossResult\n";
 
     /// <summary>Seconds to add to the server's clock to stand a given number of days into an arena season

@@ -15,6 +15,9 @@ public class BossTests
             + "\nclick PanelCDKey/ButtonSure\nwait 1\nclick PanelCDKey/ButtonClose\n";
     }
 
+    /// <summary>Tips queue up and each shows for a second: the screen is shown a few times.</summary>
+    public const string Tips = "wait 0.4\nshow\nwait 0.4\nshow\nwait 0.4\nshow\nwait 0.4\nshow\nwait 0.4\nshow\n";
+
     /// <summary>A value of the saved game's UserProfile (PlayerPrefs.json, as the game writes it).</summary>
     public static string Profile(string dataDir, string field)
     {

@@ -21,13 +21,13 @@ public class SecretTests
         using (var run = new GameRun())
         {
             // Below the opening level the code says where it opens.
-            string output = run.Play(GameRun.NewRole + "click UIMain/ButtonScene\nwait 1\nclick PanelSecretSelect/ButtonStone\nwait 0.5\nshow\n");
+            string output = run.Play(GameRun.NewRole + "click UIMain/ButtonScene\nwait 1\nclick PanelSecretSelect/ButtonStone\n" + BossTests.Tips);
             Assert.Contains("Tips(Clone)/Text: 3关开启秘境挑战", output);
 
             output = run.Play(GameRun.Login + Redeem(run, "SECRET", "7,1,8|7,2,20") + "click UIMain/ButtonScene\nwait 1\nclick PanelSecretSelect/ButtonRune\nwait 1\nshow PanelSecret\n"
                 + "click PanelSecret/ButtonClose\n" + Stone + "show PanelSecret\n"
                 + "click " + Row1 + "/ButtonBattle\nwait 2\nshow UIMain/Boss\nwait 30\nshow PanelBossResult\nshow PanelSecret\n"
-                + "click PanelSecret/ToggleDifficulty_2\nwait 0.5\nshow PanelSecret\nclick " + Row1 + "/ButtonGain\nwait 0.5\nshow\n"
+                + "click PanelSecret/ToggleDifficulty_2\nwait 0.5\nshow PanelSecret\nclick " + Row1 + "/ButtonGain\n" + BossTests.Tips
                 + "click PanelSecret/ToggleDifficulty_1\nwait 0.5\nclick PanelBossResult/ButtonClose\nclick " + Row1 + "/ButtonGain\nwait 0.5\nshow PanelBossResult\nshow " + Row1 + "\n");
             // At game level 8: rune level 3 (opens at 5) but not 4 (10); stone levels 1 and 2, 2 locked behind 1.
             Assert.Contains(Row1 + "/TextName: 符文祭坛", output);
@@ -60,7 +60,7 @@ public class SecretTests
                 + "click " + Row1 + "/ButtonBattle\nwait 30\nclick PanelBossResult/ButtonClose\n"
                 + "click " + Row1 + "/ButtonGain\nwait 0.5\nclick " + Row1 + "/ButtonGain\nwait 0.5\nshow " + Row1 + "\n"
                 + "click " + Row1 + "/ButtonGain\nwait 0.5\nshow PanelAlert\nclick PanelAlert/ButtonSure\nwait 0.5\nshow UIMain/Attri1\n"
-                + "click " + Row1 + "/ButtonBattle\nwait 0.5\nshow PanelAlert\nclick PanelAlert/ButtonSure\nwait 0.5\nshow\nwait 0.5\nshow\n");
+                + "click " + Row1 + "/ButtonBattle\nwait 0.5\nshow PanelAlert\nclick PanelAlert/ButtonSure\n" + BossTests.Tips);
             Assert.Contains(Row1 + "/TextNum: 免费次数: 0", output);
             // The first extra attempt costs 10 diamonds, the next 20; with 5 left the code refuses.
             Assert.Contains("PanelAlert/TextDesc: 扫荡剩余次数不足，是否消耗10钻石直接扫荡一次?", output);
