@@ -162,6 +162,7 @@ public static class Program
         GameObject game = new GameObject("Game");
         game.AddComponent<AudioPlayer>();
         game.AddComponent<AndroidPurchaser>();
+        XDAndroidSdk.Register();
         EffectPlayer effects = game.AddComponent<EffectPlayer>();
         effects.UpgradeEffectPrefab = FramePrefab(prefabs, "UpgradeEffect");
         effects.NormalAttackEffectPrefab = FramePrefab(prefabs, "NormalAttackEffect");
