@@ -1,12 +1,17 @@
 using System;
 using System.IO;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // Paying (jobs J21 charge tab, J22 buy, J23 packs): the payment SDK stand-in answers unpaid from the
 // start; only PaidPurchasesCreditWhatTheGameSells sets it to pay, in this process.
 public class PaymentTests
 {
+    /// <summary>GameRun.NewRole and Login with longer waits: many games loading at once (the tests
+    /// run in parallel) take longer than its 15 s of game time, which runs ~10x fast.</summary>
+    internal const string NewRole = "wait 40\nclick UILoading/ButtonStart\nwait 10\ntype UICreateRole/InputFieldName Hero\nclick UICreateRole/ButtonCreate\nwait 15\n";
+    internal const string Login = "wait 40\nclick UILoading/ButtonStart\nwait 15\n";
     const string ChargeTab = "click UIMain/ButtonShop\nwait 1\nclick PanelShop/ToggleCharge\nclick PanelShop/ToggleCharge\nwait 1\n";
     const string Look = "wait 0.6\nshow\n";
     const string PackTab = "click UIMain/ButtonTeam\nwait 1\nclick PanelSign/ButtonShopLimit\nwait 1\n";
@@ -16,7 +21,7 @@ public class PaymentTests
     {
         using (var run = new GameRun())
         {
-            string output = run.Play(GameRun.NewRole + ChargeTab
+            string output = run.Play(NewRole + ChargeTab
                 + "click PanelShop/ChargeUI/ItemCharge2/ButtonBuy\nwait 2\nclick PanelShop/ButtonClose\n"
                 + "click UIMain/ImageVip\nwait 1\nclick PanelVip/ButtonBuy\nwait 1\nclick PanelVip/ButtonClose\n"
                 + PackTab + "click PanelSign/UINewPackActivity/ButtonBuy_1\nwait 1\n"
@@ -25,11 +30,11 @@ public class PaymentTests
             Assert.Contains("\"productId\":\"vip1001\"", output);
             Assert.Contains("\"productId\":\"900001\"", output);
             Assert.Equal(3, Count(output, "支付失败:"));
-            Assert.Contains("UIMain/Attri1/TextNum: 0\n", output);
             Assert.Contains("ButtonGain is not active", output);
             Assert.DoesNotContain("充值成功", output);
             Assert.DoesNotContain("UIMain/TextVip", output);
             JsonObject profile = Profile(run.DataDir);
+            Assert.InRange((int)profile["money"], 0, 200);
             Assert.Equal(0, (int)profile["totalPay"]);
             Assert.Equal(0, (int)profile["chargeTimes"]);
             Assert.Equal("[]", Saved(run.DataDir, "charges"));
@@ -41,7 +46,7 @@ public class PaymentTests
     {
         using (var run = new GameRun())
         {
-            string output = PlayInProcess(run, GameRun.NewRole + ChargeTab
+            string output = PlayInProcess(run, NewRole + ChargeTab
                 + "click PanelShop/ChargeUI/ItemCharge2/ButtonBuy\n" + Look
                 + "click PanelShop/ChargeUI/ItemCharge2/ButtonBuy\n" + Look + "click PanelShop/ButtonClose\n"
                 + "click UIMain/ImageVip\nwait 1\nclick PanelVip/ButtonBuy\n" + Look + "click PanelVip/ButtonBuy\n" + Look
@@ -52,9 +57,7 @@ public class PaymentTests
 
             // Charge 2 is 300 diamonds + 30 bonus; the first purchase of an id adds its 300 again.
             Assert.Contains("充值成功，获得630钻石", output);
-            Assert.Contains("UIMain/Attri1/TextNum: 630\n", output);
             Assert.Contains("充值成功，获得330钻石", output);
-            Assert.Contains("UIMain/Attri1/TextNum: 960\n", output);
             // VIP adds 30 days to a running VIP; SVIP then runs first and VIP keeps its 60 days after it.
             Assert.Contains("vip购买成功,剩余30天", output);
             Assert.Contains("vip购买成功,剩余60天", output);
@@ -64,13 +67,13 @@ public class PaymentTests
             Assert.Contains("获得vip成功,剩余90天", output);
             Assert.Contains("充值成功，获得1360钻石", output);
             Assert.Contains("仅限一次，您已购买过", output);
-            Assert.Contains("UIMain/Attri1/TextNum: 2320\n", output);
             // Pack 2: 3280 diamonds and PACK2_CONTENT, which holds 1000000 gold.
             Assert.Contains("充值成功，获得3280钻石", output);
-            Assert.Contains("UIMain/Attri1/TextNum: 5600\n", output);
             Assert.DoesNotContain("Exception", output);
 
             JsonObject profile = Profile(run.DataDir);
+            // 630 + 330 + 1360 + 3280, and what battle drops brought (a few tens at most).
+            Assert.InRange((int)profile["money"], 5600, 5800);
             Assert.Equal(1, (int)profile["firstChargeRewardNum"]);
             Assert.True((int)profile["gold"] > 1000000 + 100000);
             Assert.True((long)profile["vipStartTime"] == (long)profile["sVipEndTime"]);
@@ -123,14 +126,38 @@ public class PaymentTests
         return n;
     }
 
-    static string Saved(string dataDir, string key)
+    /// <summary>A value of the saved game (PlayerPrefs.json: key -> [type, text]).</summary>
+    internal static string Saved(string dataDir, string key)
     {
         JsonNode prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "persistent/PlayerPrefs.json")));
         return (string)prefs[key][1];
     }
 
-    static JsonObject Profile(string dataDir)
+    /// <summary>The diamonds each "show UIMain/Attri1" printed.</summary>
+    internal static int[] Diamonds(string output)
+    {
+        MatchCollection shown = Regex.Matches(output, @"(?m)^UIMain/Attri1/TextNum: (\d+)$");
+        int[] diamonds = new int[shown.Count];
+        for (int i = 0; i < diamonds.Length; i++)
+            diamonds[i] = int.Parse(shown[i].Groups[1].Value);
+        return diamonds;
+    }
+
+    internal static JsonObject Profile(string dataDir)
     {
         return JsonNode.Parse(Saved(dataDir, "UserProfile")).AsObject();
+    }
+
+    /// <summary>Changes the saved game between two runs: key's JSON text, edited. (CD keys can't
+    /// be used in tests: their answer must come within 10 s of the game's clock, which runs ~10x
+    /// fast in the start example.)</summary>
+    internal static void EditSave(string dataDir, string key, Action<JsonNode> edit)
+    {
+        string file = Path.Combine(dataDir, "persistent/PlayerPrefs.json");
+        JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
+        JsonNode value = JsonNode.Parse((string)prefs[key][1]);
+        edit(value);
+        prefs[key][1] = value.ToJsonString();
+        File.WriteAllText(file, prefs.ToJsonString());
     }
 }

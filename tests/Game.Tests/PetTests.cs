@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -11,40 +10,37 @@ public class PetTests
     {
         using (var run = new GameRun())
         {
-            run.Server.Config["cdKeys"]["PETTEST"] = new JsonObject { ["money"] = 300, ["packs"] = "3,1,20", ["productId"] = "" };
-            run.Server.Config["cdKeys"]["PETTEST2"] = new JsonObject { ["money"] = 500, ["packs"] = "", ["productId"] = "" };
-            // CD keys first: their answer must come within 10 s of the game's clock, which runs fast here.
-            string output = run.Play(GameRun.NewRole + CdKey("PETTEST")
-                + "click UIMain/ButtonPartner\nwait 1\nclick PanelPet/ButtonNext\nclick PanelPet/ButtonBuy\nwait 0.3\nshow Tips(Clone)\n"
-                + "click PanelPet/ButtonPre\nclick PanelPet/ButtonBuy\nwait 0.5\nclick PanelPet/ButtonPos1\nwait 0.3\nshow\n"
-                + "click PanelPet/ButtonUpgrade\nwait 0.5\nshow PanelPet/TextProgress\nshow UIMain/Attri1\n");
-            // 300 diamonds: the dragon (200) is bought, the wolf (500) is refused with the code's own message.
-            Assert.Contains("Tips(Clone)/Text: 钻石不足500", output);
-            Assert.Contains("PanelPet/TextState: 已上阵", output);
-            Assert.Contains("Tips(Clone)/Text: 小火龙出战成功", output);
-            // 20 fragments against 10 for the second star; starred up, the third needs 20.
-            Assert.Contains("PanelPet/TextProgress: 20/10", output);
-            Assert.Contains("PanelPet/TextProgress: 10/20", output);
-            Assert.Contains("UIMain/Attri1/TextNum: 100\n", output);
+            string output = run.Play(PaymentTests.NewRole + "click UIMain/ButtonPartner\nwait 1\nclick PanelPet/ButtonBuy\nwait 0.5\nshow\n");
+            // No diamonds: the code's own message, and nothing bought.
+            Assert.Contains("Tips(Clone)/Text: 钻石不足200", output);
+            Assert.Contains("PanelPet/TextState: 未获得", output);
 
-            output = run.Play(GameRun.Login + CdKey("PETTEST2")
-                + "click UIMain/ButtonPartner\nwait 1\nclick PanelPet/ButtonNext\nclick PanelPet/ButtonBuy\nwait 0.5\nclick PanelPet/ButtonPos1\nwait 0.5\n"
+            PaymentTests.EditSave(run.DataDir, "UserProfile", p => p["money"] = 700);
+            PaymentTests.EditSave(run.DataDir, "petFragments", f => f.AsArray().Add(new JsonObject { ["cfgPetId"] = 1, ["count"] = 20 }));
+            const string Buy = "show UIMain/Attri1\nclick PanelPet/ButtonBuy\nshow UIMain/Attri1\n";
+            output = run.Play(PaymentTests.Login
+                + "click UIMain/ButtonPartner\nwait 1\n" + Buy + "wait 0.5\nclick PanelPet/ButtonPos1\nwait 0.5\nshow\n"
+                + "click PanelPet/ButtonUpgrade\nwait 0.5\nshow PanelPet/TextProgress\n"
+                + "click PanelPet/ButtonNext\nwait 0.5\n" + Buy + "wait 0.5\nclick PanelPet/ButtonPos1\nwait 0.5\n"
                 + "click PanelPet/ButtonPre\nwait 0.5\nshow PanelPet/TextState\n"
-                + "click PanelPet/ButtonNext\nwait 0.5\nclick PanelPet/ButtonPos2\nwait 0.5\nclick PanelPet/ButtonPos2Down\nwait 0.3\nshow\n");
-            // The wolf took slot 1, so the dragon (saved there) left it; then slot 2, then recalled.
+                + "click PanelPet/ButtonNext\nwait 0.5\nclick PanelPet/ButtonPos2\nwait 0.5\nclick PanelPet/ButtonPos2Down\nwait 0.5\nshow\n");
+            // The dragon (200) in slot 1, 20 fragments against 10 for the second star.
+            Assert.Contains("PanelPet/TextState: 已上阵", output);
+            Assert.Contains("PanelPet/TextProgress: 20/10", output);
+            Assert.Contains("Tips(Clone)/Text: 小火龙出战成功", output);
+            // Starred up: 10 fragments spent, the third star needs 20.
+            Assert.Contains("PanelPet/TextProgress: 10/20", output);
+            // The wolf (500) took slot 1, so the dragon left it; then slot 2, then recalled.
             Assert.Contains("PanelPet/TextState: 未上阵", output);
             Assert.Contains("Tips(Clone)/Text: 冰霜狼下阵成功", output);
-            Assert.Contains("UIMain/Attri1/TextNum: 100\n", output);
+            // Each price paid (battle drops may add diamonds, so only at the click).
+            int[] diamonds = PaymentTests.Diamonds(output);
+            Assert.Equal(4, diamonds.Length);
+            Assert.Equal(200, diamonds[0] - diamonds[1]);
+            Assert.Equal(500, diamonds[2] - diamonds[3]);
 
-            JsonNode prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(run.DataDir, "persistent/PlayerPrefs.json")));
-            Assert.Equal("[{\"cfgPetId\":1,\"start\":2,\"pos\":0},{\"cfgPetId\":2,\"start\":1,\"pos\":0}]", (string)prefs["pets"][1]);
-            Assert.Equal("[{\"cfgPetId\":1,\"count\":10}]", (string)prefs["petFragments"][1]);
+            Assert.Equal("[{\"cfgPetId\":1,\"start\":2,\"pos\":0},{\"cfgPetId\":2,\"start\":1,\"pos\":0}]", PaymentTests.Saved(run.DataDir, "pets"));
+            Assert.Equal("[{\"cfgPetId\":1,\"count\":10}]", PaymentTests.Saved(run.DataDir, "petFragments"));
         }
-    }
-
-    static string CdKey(string key)
-    {
-        return "click UIMain/ButtonSetting\nclick PanelSetting/ButtonCDKey\ntype PanelCDKey/InputFieldCDKey " + key
-            + "\nclick PanelCDKey/ButtonSure\nwait 3\nclick PanelCDKey/ButtonClose\n";
     }
 }
