@@ -3,19 +3,15 @@
 // Android bridge, on the next frame, as the SDK's message OnGameSdkCallback to the GameObject
 // "Game" with the json {type: 1 init | 2 login | 4 pay, state: 0 success | 1 failure, msg}.
 // Init and login succeed; every purchase is answered unpaid. Only a test's own code may set Paid.
-using System;
 using LitJson;
 using UnityEngine;
 
 public static class XDAndroidSdk
 {
-    public const string ClassName = "com.xd.android.XDAndroidSdkManager";
+    const string ClassName = "com.xd.android.XDAndroidSdkManager";
 
     // Set only by a test's own call: purchases are then answered paid.
     public static bool Paid;
-
-    // The sdkPay json of the last purchase asked for.
-    public static string LastPay;
 
     public static void Register()
     {
@@ -30,8 +26,7 @@ public static class XDAndroidSdk
             Answer(2, 0, "");
         else if (member == "sdkPay")
         {
-            LastPay = args != null && args.Length > 0 ? "" + args[0] : "";
-            Debug.Log("XDAndroidSdk sdkPay " + LastPay);
+            Debug.Log("XDAndroidSdk sdkPay " + (args != null && args.Length > 0 ? args[0] : null));
             if (Paid)
                 Answer(4, 0, "paid");
             else
