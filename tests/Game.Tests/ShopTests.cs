@@ -1,9 +1,10 @@
+using System;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
 // Job J21: the shop (PanelShop): the random shop bought with gold or diamonds, refreshed with
-// diamonds once unlocked by level and on its own on time, and the discount shop.
+// diamonds once unlocked by level and on its own on time, and the discount shop with its time windows.
 public class ShopTests
 {
     const string OpenShop = "click UIMain/ButtonShop\nwait 1\n";
@@ -29,6 +30,10 @@ public class ShopTests
             Assert.Contains("Tips(Clone)/Text: 钻石不足", output);
             Assert.Contains("Tips(Clone)/Text: 金币不足", output);
             Assert.Contains("PanelAlert/TextDesc: 确定使用100钻石购买史诗宝箱?", output);
+            // The discount shop's time windows (CfgBlackShop): one ended, one not yet begun.
+            Assert.Contains("ItemBlackShop(Clone)/TextName: 鉴定卷轴礼包", output);
+            Assert.DoesNotContain("过期礼包", output);
+            Assert.DoesNotContain("未来礼包", output);
             Assert.Contains("Tips(Clone)/Text: 钻石不足\n", output);
 
             // A diamond item of the saved list (cheap ones are priced in diamonds).
@@ -66,6 +71,13 @@ public class ShopTests
             Assert.InRange((long)profile["lastAutoRefreshShopTime"], away, away + 60);
             Assert.Equal(2, (int)profile["shopRefreshByMoneyDailyNum"]);
             Assert.Equal(6, JsonNode.Parse(PaymentTests.Saved(run.DataDir, "shops")).AsArray().Count);
+
+            // In 2036, past the end of one window (2100000000) and in the next.
+            run.Server.TimeOffsetSeconds = 2100000000 + 86400 - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            output = run.Play(PaymentTests.Login + OpenShop + DiscountTab + "show PanelShop/BlackShopUI\n");
+            Assert.Contains("TextName: 史诗宝箱", output);
+            Assert.Contains("TextName: 未来礼包", output);
+            Assert.DoesNotContain("鉴定卷轴礼包", output);
         }
     }
 }
