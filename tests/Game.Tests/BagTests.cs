@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -36,7 +35,7 @@ public class BagTests
 
     static JsonObject Load(GameRun run)
     {
-        return JsonNode.Parse(File.ReadAllText(Path.Combine(run.DataDir, "persistent/PlayerPrefs.json"))).AsObject();
+        return GameRun.SavedGame(run.DataDir);
     }
 
     static JsonNode Saved(GameRun run, string key)
@@ -47,15 +46,13 @@ public class BagTests
     /// <summary>Sets saved keys to JSON texts, and profile fields in UserProfile.</summary>
     static void EditSave(GameRun run, Dictionary<string, string> keys, Dictionary<string, long> profile)
     {
-        JsonObject prefs = Load(run);
-        JsonObject user = JsonNode.Parse((string)prefs["UserProfile"][1]).AsObject();
+        JsonObject user = Saved(run, "UserProfile").AsObject();
         user["autoArmorId"] = 10000100;
         foreach (var p in profile)
             user[p.Key] = p.Value;
-        prefs["UserProfile"] = new JsonArray("string", user.ToJsonString());
+        GameRun.SetSavedText(run.DataDir, "UserProfile", user.ToJsonString());
         foreach (var k in keys)
-            prefs[k.Key] = new JsonArray("string", k.Value);
-        File.WriteAllText(Path.Combine(run.DataDir, "persistent/PlayerPrefs.json"), prefs.ToJsonString());
+            GameRun.SetSavedText(run.DataDir, k.Key, k.Value);
     }
 
     static string RoleWith(int part, int sysArmorId)

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -21,8 +20,7 @@ public class BossTests
     /// <summary>A value of the saved game's UserProfile (PlayerPrefs.json, as the game writes it).</summary>
     public static string Profile(string dataDir, string field)
     {
-        var prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "persistent/PlayerPrefs.json")));
-        return JsonNode.Parse((string)prefs["UserProfile"][1])[field].ToJsonString();
+        return JsonNode.Parse(GameRun.SavedText(dataDir, "UserProfile"))[field].ToJsonString();
     }
 
     // A thief round can hold the boss button hidden for a while: the click is tried twice.

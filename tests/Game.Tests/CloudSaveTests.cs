@@ -86,8 +86,7 @@ public class CloudSaveTests
     /// <summary>The saved game's keys and texts (PlayerPrefs.json holds [type, value] pairs).</summary>
     static Dictionary<string, string> Prefs(GameRun run)
     {
-        var prefs = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.DataDir, "persistent/PlayerPrefs.json"))).RootElement;
-        return prefs.EnumerateObject().ToDictionary(p => p.Name, p => p.Value[1].ToString());
+        return GameRun.SavedGame(run.DataDir).ToDictionary(p => p.Key, p => p.Value[1].ToString());
     }
 
     /// <summary>UserProfile from a cloud save (its keys hold JSON texts) or from the saved game's text.</summary>

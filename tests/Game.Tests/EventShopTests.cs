@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -7,8 +6,7 @@ static class Steps
 {
     public static JsonNode Read(GameRun run, string key)
     {
-        JsonNode prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(run.DataDir, "persistent/PlayerPrefs.json")));
-        return JsonNode.Parse((string)prefs[key][1]);
+        return JsonNode.Parse(GameRun.SavedText(run.DataDir, key));
     }
 
     /// <summary>The value saved for id in an id/value list (ActivityModel_*), 0 when absent.</summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -14,21 +13,14 @@ public static class SaveEdit
     public const string NewRole = "wait 40\nclick UILoading/ButtonStart\nwait 20\ntype UICreateRole/InputFieldName Hero\nclick UICreateRole/ButtonCreate\nwait 20\n";
     public const string Login = "wait 40\nclick UILoading/ButtonStart\nwait 20\n";
 
-    static string PrefsPath(GameRun run)
-    {
-        return Path.Combine(run.DataDir, "persistent", "PlayerPrefs.json");
-    }
-
     public static string Get(GameRun run, string key)
     {
-        return (string)JsonNode.Parse(File.ReadAllText(PrefsPath(run)))[key][1];
+        return GameRun.SavedText(run.DataDir, key);
     }
 
     public static void Set(GameRun run, string key, string json)
     {
-        JsonNode prefs = JsonNode.Parse(File.ReadAllText(PrefsPath(run)));
-        prefs[key] = new JsonArray("string", json);
-        File.WriteAllText(PrefsPath(run), prefs.ToJsonString());
+        GameRun.SetSavedText(run.DataDir, key, json);
     }
 
     /// <summary>Sets fields of UserProfile, e.g. ("gold", 1000). The level follows from exp on load.</summary>

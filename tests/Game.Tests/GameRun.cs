@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.Json.Nodes;
 using GameServer;
 
 // Each test runs the game in real time beside its server: one at a time, so none starves another.
@@ -55,6 +56,31 @@ public sealed class GameRun : IDisposable
                 process.Kill();
             return output + error.Result;
         }
+    }
+
+    /// <summary>The saved game in a data folder, as the game wrote it (persistent/PlayerPrefs.json:
+    /// key -> [type, text]).</summary>
+    public static JsonObject SavedGame(string dataDir)
+    {
+        return JsonNode.Parse(File.ReadAllText(SavePath(dataDir))).AsObject();
+    }
+
+    public static string SavedText(string dataDir, string key)
+    {
+        return (string)SavedGame(dataDir)[key][1];
+    }
+
+    /// <summary>Sets a key of the saved game between two runs, in the game's own format.</summary>
+    public static void SetSavedText(string dataDir, string key, string text)
+    {
+        JsonObject prefs = SavedGame(dataDir);
+        prefs[key] = new JsonArray("string", text);
+        File.WriteAllText(SavePath(dataDir), prefs.ToJsonString());
+    }
+
+    static string SavePath(string dataDir)
+    {
+        return Path.Combine(dataDir, "persistent/PlayerPrefs.json");
     }
 
     static string FindRepo()

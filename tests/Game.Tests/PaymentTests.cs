@@ -129,8 +129,7 @@ public class PaymentTests
     /// <summary>A value of the saved game (PlayerPrefs.json: key -> [type, text]).</summary>
     internal static string Saved(string dataDir, string key)
     {
-        JsonNode prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "persistent/PlayerPrefs.json")));
-        return (string)prefs[key][1];
+        return GameRun.SavedText(dataDir, key);
     }
 
     /// <summary>The diamonds each "show UIMain/Attri1" printed.</summary>
@@ -153,11 +152,8 @@ public class PaymentTests
     /// fast in the start example.)</summary>
     internal static void EditSave(string dataDir, string key, Action<JsonNode> edit)
     {
-        string file = Path.Combine(dataDir, "persistent/PlayerPrefs.json");
-        JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
-        JsonNode value = JsonNode.Parse((string)prefs[key][1]);
+        JsonNode value = JsonNode.Parse(Saved(dataDir, key));
         edit(value);
-        prefs[key][1] = value.ToJsonString();
-        File.WriteAllText(file, prefs.ToJsonString());
+        GameRun.SetSavedText(dataDir, key, value.ToJsonString());
     }
 }

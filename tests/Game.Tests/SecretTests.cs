@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -11,8 +10,7 @@ public class SecretTests
 
     static string Saved(string dataDir, string key)
     {
-        var prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "persistent/PlayerPrefs.json")));
-        return (string)prefs[key][1];
+        return GameRun.SavedText(dataDir, key);
     }
 
     [Fact]
