@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -28,30 +27,10 @@ public class ArenaTests
         return Regex.Matches(output, "UIMain/Attri1/TextNum: (\\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
     }
 
-    /// <summary>A second game, on its own data folder, against the same server stand-in (as GameRun.Play).</summary>
+    /// <summary>A second game, on its own data folder, against the same server stand-in.</summary>
     static string PlayOther(GameRun run, string input)
     {
-        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-        };
-        start.Environment["UNITY_DATA_DIR"] = Path.Combine(run.DataDir, "other");
-        start.Environment["GAME_SERVER_URL"] = run.Server.ApiUrl;
-        start.Environment["GAME_API_URL"] = run.Server.ApiUrl;
-        start.Environment["GAME_CDN_URL"] = run.Server.CdnUrl;
-        start.Environment["GAME_LOG_URL"] = run.Server.LogUrl;
-        using (Process process = Process.Start(start))
-        {
-            var error = process.StandardError.ReadToEndAsync();
-            process.StandardInput.Write(input);
-            process.StandardInput.Close();
-            string output = process.StandardOutput.ReadToEnd();
-            if (!process.WaitForExit(180000))
-                process.Kill();
-            return output + error.Result;
-        }
+        return run.Play(input, Path.Combine(run.DataDir, "other"));
     }
 
     [Fact]

@@ -31,8 +31,9 @@ public sealed class GameRun : IDisposable
         Server = GameServerHost.Start(0, null, cdnDir ?? Path.Combine(Repo, "Assets/StreamingAssets/res"), Path.Combine(DataDir, "server-state.json"));
     }
 
-    /// <summary>Runs the game on these input lines until they end; returns what it printed.</summary>
-    public string Play(string input)
+    /// <summary>Runs the game on these input lines until they end, on this run's data folder or
+    /// another (a second player of the same server); returns what it printed.</summary>
+    public string Play(string input, string dataDir = null)
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
         {
@@ -40,7 +41,7 @@ public sealed class GameRun : IDisposable
             RedirectStandardOutput = true,
             RedirectStandardError = true,
         };
-        start.Environment["UNITY_DATA_DIR"] = DataDir;
+        start.Environment["UNITY_DATA_DIR"] = dataDir ?? DataDir;
         start.Environment["UNITY_RANDOM_SEED"] = "1";
         start.Environment["GAME_SERVER_URL"] = Server.ApiUrl;
         start.Environment["GAME_API_URL"] = Server.ApiUrl;
