@@ -158,7 +158,9 @@ namespace UnityEngine.UI
         }
 
         [NonSerialized] ToggleEvent _onValueChanged = new ToggleEvent();
-        bool _isOn = true;
+        // A blank toggle starts off, as the scene's tabs did but the one shown: the code that
+        // picks one by setting isOn gets its event, and a click on a tab turns it on.
+        bool _isOn;
 
         public ToggleEvent onValueChanged { get { return _onValueChanged; } set { _onValueChanged = value; } }
 
