@@ -37,7 +37,7 @@ public class PaymentTests
             Assert.InRange((int)profile["money"], 0, 200);
             Assert.Equal(0, (int)profile["totalPay"]);
             Assert.Equal(0, (int)profile["chargeTimes"]);
-            Assert.Equal("[]", Saved(run.DataDir, "charges"));
+            Assert.Equal("[]", GameRun.SavedText(run.DataDir, "charges"));
         }
     }
 
@@ -79,13 +79,13 @@ public class PaymentTests
             Assert.True((long)profile["vipStartTime"] == (long)profile["sVipEndTime"]);
             // The VIP time left when SVIP was bought (60 days less the seconds gone), plus pack 1's 30 days.
             Assert.InRange((long)profile["vipEndTime"] - (long)profile["vipStartTime"], 90 * 86400 - 10, 90 * 86400);
-            JsonArray charges = JsonNode.Parse(Saved(run.DataDir, "charges")).AsArray();
+            JsonArray charges = JsonNode.Parse(GameRun.SavedText(run.DataDir, "charges")).AsArray();
             Assert.Equal(3, charges.Count);
             Assert.Contains(charges, c => (int)c["id"] == 2 && (int)c["value"] == 2);
             Assert.Contains(charges, c => (int)c["id"] == 900001 && (int)c["value"] == 1);
             Assert.Contains(charges, c => (int)c["id"] == 900002 && (int)c["value"] == 1);
             // The first payment and the total paid grant the pets whose condition they meet.
-            Assert.Contains("\"cfgPetId\":4", Saved(run.DataDir, "pets"));
+            Assert.Contains("\"cfgPetId\":4", GameRun.SavedText(run.DataDir, "pets"));
         }
     }
 
@@ -126,12 +126,6 @@ public class PaymentTests
         return n;
     }
 
-    /// <summary>A value of the saved game (PlayerPrefs.json: key -> [type, text]).</summary>
-    internal static string Saved(string dataDir, string key)
-    {
-        return GameRun.SavedText(dataDir, key);
-    }
-
     /// <summary>The diamonds each "show UIMain/Attri1" printed.</summary>
     internal static int[] Diamonds(string output)
     {
@@ -144,7 +138,7 @@ public class PaymentTests
 
     internal static JsonObject Profile(string dataDir)
     {
-        return JsonNode.Parse(Saved(dataDir, "UserProfile")).AsObject();
+        return JsonNode.Parse(GameRun.SavedText(dataDir, "UserProfile")).AsObject();
     }
 
     /// <summary>Changes the saved game between two runs: key's JSON text, edited. (CD keys can't
@@ -152,7 +146,7 @@ public class PaymentTests
     /// fast in the start example.)</summary>
     internal static void EditSave(string dataDir, string key, Action<JsonNode> edit)
     {
-        JsonNode value = JsonNode.Parse(Saved(dataDir, key));
+        JsonNode value = JsonNode.Parse(GameRun.SavedText(dataDir, key));
         edit(value);
         GameRun.SetSavedText(dataDir, key, value.ToJsonString());
     }

@@ -39,8 +39,8 @@ public class PetTests
             Assert.Equal(200, diamonds[0] - diamonds[1]);
             Assert.Equal(500, diamonds[2] - diamonds[3]);
 
-            Assert.Equal("[{\"cfgPetId\":1,\"start\":2,\"pos\":0},{\"cfgPetId\":2,\"start\":1,\"pos\":0}]", PaymentTests.Saved(run.DataDir, "pets"));
-            Assert.Equal("[{\"cfgPetId\":1,\"count\":10}]", PaymentTests.Saved(run.DataDir, "petFragments"));
+            Assert.Equal("[{\"cfgPetId\":1,\"start\":2,\"pos\":0},{\"cfgPetId\":2,\"start\":1,\"pos\":0}]", GameRun.SavedText(run.DataDir, "pets"));
+            Assert.Equal("[{\"cfgPetId\":1,\"count\":10}]", GameRun.SavedText(run.DataDir, "petFragments"));
         }
     }
 }

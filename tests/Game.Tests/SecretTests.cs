@@ -1,4 +1,3 @@
-using System.Text.Json.Nodes;
 using Xunit;
 
 [Collection("Battles")]
@@ -7,11 +6,6 @@ public class SecretTests
     const string Row1 = "PanelSecret/ScrollLevelView/Viewport/Content/ItemSecretLevel";
     const string Row2 = "PanelSecret/ScrollLevelView/Viewport/Content/ItemSecretLevel(Clone)";
     const string Stone = "click UIMain/ButtonScene\nwait 1\nclick PanelSecretSelect/ButtonStone\nwait 1\n";
-
-    static string Saved(string dataDir, string key)
-    {
-        return GameRun.SavedText(dataDir, key);
-    }
 
     [Fact]
     public void OpenAtTheirLevelChallengeWinAndSweepByDifficulty()
@@ -44,7 +38,7 @@ public class SecretTests
             Assert.Contains("Tips(Clone)/Text: 通关之后才能扫荡", output);
             // Back on difficulty 1 the sweep gives the rewards at once.
             Assert.Contains(Row1 + "/TextNum: 免费次数: 1", output);
-            Assert.Contains("\"maxCompleteDifficultyValue\":1", Saved(run.DataDir, "SecretModel_Level"));
+            Assert.Contains("\"maxCompleteDifficultyValue\":1", GameRun.SavedText(run.DataDir, "SecretModel_Level"));
         }
     }
 
@@ -65,14 +59,14 @@ public class SecretTests
             Assert.Contains("UIMain/Attri1/TextNum: 5", output);
             Assert.Contains("PanelAlert/TextDesc: 挑战剩余次数不足，是否消耗20钻石直接挑战一次?", output);
             Assert.Contains("Tips(Clone)/Text: 钻石不足", output);
-            Assert.Contains("\"todayNum\":4", Saved(run.DataDir, "SecretModel_Level"));
-            Assert.Equal("[{\"id\":1,\"value\":1}]", Saved(run.DataDir, "SecretModel_BuyNum"));
+            Assert.Contains("\"todayNum\":4", GameRun.SavedText(run.DataDir, "SecretModel_Level"));
+            Assert.Equal("[{\"id\":1,\"value\":1}]", GameRun.SavedText(run.DataDir, "SecretModel_BuyNum"));
 
             // The next day on server time: three free attempts again and the bought ones forgotten.
             run.Server.TimeOffsetSeconds = 86400;
             output = run.Play(GameRun.Login + Stone + "show " + Row1 + "\n");
             Assert.Contains(Row1 + "/TextNum: 免费次数: 3", output);
-            Assert.Equal("[]", Saved(run.DataDir, "SecretModel_BuyNum"));
+            Assert.Equal("[]", GameRun.SavedText(run.DataDir, "SecretModel_BuyNum"));
         }
     }
 

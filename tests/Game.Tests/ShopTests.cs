@@ -51,7 +51,7 @@ public class ShopTests
             Assert.Equal(4, diamonds.Length);
             Assert.Equal(price, diamonds[0] - diamonds[1]);
             Assert.Equal(100, diamonds[2] - diamonds[3]);
-            Assert.Equal(5, JsonNode.Parse(PaymentTests.Saved(run.DataDir, "shops")).AsArray().Count);
+            Assert.Equal(5, JsonNode.Parse(GameRun.SavedText(run.DataDir, "shops")).AsArray().Count);
 
             // Five hours away: offline gains lift the level past 5 and the list refreshes on its own.
             run.Server.TimeOffsetSeconds = 5 * 3600;
@@ -67,10 +67,10 @@ public class ShopTests
             Assert.Equal(3, diamonds.Length);
             Assert.Equal(diamonds[0], diamonds[1]);
             Assert.Equal(10, diamonds[1] - diamonds[2]);
-            JsonObject profile = JsonNode.Parse(PaymentTests.Saved(run.DataDir, "UserProfile")).AsObject();
+            JsonObject profile = JsonNode.Parse(GameRun.SavedText(run.DataDir, "UserProfile")).AsObject();
             Assert.InRange((long)profile["lastAutoRefreshShopTime"], away, away + 60);
             Assert.Equal(2, (int)profile["shopRefreshByMoneyDailyNum"]);
-            Assert.Equal(6, JsonNode.Parse(PaymentTests.Saved(run.DataDir, "shops")).AsArray().Count);
+            Assert.Equal(6, JsonNode.Parse(GameRun.SavedText(run.DataDir, "shops")).AsArray().Count);
 
             // In 2036, past the end of one window (2100000000) and in the next.
             run.Server.TimeOffsetSeconds = 2100000000 + 86400 - DateTimeOffset.UtcNow.ToUnixTimeSeconds();

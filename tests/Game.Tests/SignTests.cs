@@ -35,7 +35,7 @@ public class SignTests
             Assert.Contains("Tips(Clone)/Text: 不需要补签", output);
             Assert.Contains("PanelRewards/ScrollViewReward", output);
             Assert.Contains("Tips(Clone)/Text: 已领取过满签", output);
-            JsonArray signs = JsonNode.Parse(PaymentTests.Saved(run.DataDir, "SignModel_SignData")).AsArray();
+            JsonArray signs = JsonNode.Parse(GameRun.SavedText(run.DataDir, "SignModel_SignData")).AsArray();
             Assert.Equal(26, signs.Count);
             Assert.Contains(signs, s => (int)s["id"] == 100);
             Assert.Contains(signs, s => (int)s["id"] == 25);
@@ -56,7 +56,7 @@ public class SignTests
                 + "click PanelSign/ButtonGainSignAllReward\nwait 0.5\nshow\n");
             Assert.Contains("Tips(Clone)/Text: 10号已签到", output);
             Assert.Contains("Tips(Clone)/Text: 签到次数不足25", output);
-            Assert.Equal("[{\"id\":10,\"value\":1}]", PaymentTests.Saved(run.DataDir, "SignModel_SignData"));
+            Assert.Equal("[{\"id\":10,\"value\":1}]", GameRun.SavedText(run.DataDir, "SignModel_SignData"));
             string[] rewards = Array.FindAll(output.Split('\n'), l => l.StartsWith("PanelRewards/") && l.Contains("/TextNum: "));
             Assert.Equal(2, rewards.Length);
             Assert.Equal(rewards[0].Substring(rewards[0].IndexOf(':')), rewards[1].Substring(rewards[1].IndexOf(':')));
