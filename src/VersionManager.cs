@@ -372,6 +372,8 @@ public class VersionManager
 		int len = removeFileList.Count;
 		if(len ==0)
 			LogManager.instance.Log("没有文件需要删除");
+		foreach(string fileName in removeFileList)
+			File.Delete(getFilePath(fileName));
 		//保存新版的checklist文件
 		File.WriteAllText(getFilePath(RESOUCE_FILE),newCheckListContent);
 		LogManager.instance.Log("保存最新checklist");

@@ -22,6 +22,8 @@ public class CdKeyTests
         using (var run = new GameRun())
         {
             Steps.ServerClockAhead(run);
+            // The shipped keys give no paid product; this server's own key goes through PanelCDKey's product branch.
+            run.Server.Config["cdKeys"]["VIP30"] = new JsonObject { ["money"] = 0, ["packs"] = "", ["productId"] = "vip1001" };
             string output = run.Play(Steps.NewRole + "click UIMain/ButtonSetting\nwait 0.3\nclick PanelSetting/ButtonCDKey\nwait 0.3\n"
                 + Redeem("WELCOME") + Redeem("PETPACK") + Redeem("VIP30") + Redeem("WELCOME") + Redeem("NOSUCHKEY"));
             Assert.Contains("Tips(Clone)/Text: 兑换码已使用", output);

@@ -25,6 +25,9 @@ public class UpdateTests
             table = Encoding.UTF8.GetBytes(json);
             EncryptUtils.XOREncryptFromBytes(table, key);
             WriteCdnFile(cdn, "CfgBattleItem_en.json", table);
+            // The new list drops a file: it goes from the cache.
+            string list = Path.Combine(cdn, "resources.update");
+            File.WriteAllLines(list, File.ReadAllLines(list).Where(l => !l.StartsWith("upgrade.mp3=")));
             using (var run = new GameRun(cdn))
             {
                 var requests = CdnLog(run);
@@ -35,6 +38,7 @@ public class UpdateTests
                 string cache = Path.Combine(run.DataDir, "cache");
                 Assert.Equal("2", File.ReadAllText(Path.Combine(cache, "build")));
                 Assert.Equal(File.ReadAllText(Path.Combine(cdn, "resources.update")), File.ReadAllText(Path.Combine(cache, "resources.update")));
+                Assert.False(File.Exists(Path.Combine(cache, "upgrade.mp3")));
 
                 // Same build number now: nothing but the version is fetched.
                 requests.Clear();
