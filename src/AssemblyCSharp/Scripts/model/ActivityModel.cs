@@ -185,7 +185,7 @@ namespace AssemblyCSharp.Scripts.model
 
         public void exchangeActivityGood(int goodId)
         {
-            if (!_sysActivity.isActivityValid)
+            if (!isActivityValid)
             {
                 GameManager.instance.viewManager.showWarning("活动未开启或已过期");
                 return;
@@ -237,7 +237,7 @@ namespace AssemblyCSharp.Scripts.model
 
         public void buyActivityId(int goodId)
         {
-            if (!_sysActivity.isActivityValid)
+            if (!isActivityValid)
             {
                 GameManager.instance.viewManager.showWarning("活动未开启或已过期");
                 return;
