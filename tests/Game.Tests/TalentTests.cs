@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using Xunit;
 
 public class TalentTests
@@ -22,7 +23,9 @@ public class TalentTests
             string output = run.Play(SaveEdit.Login + Open
                 + Strength + "show PanelTalentDetail\nclick PanelTalentDetail/ButtonStart\nwait 0.5\nshow " + Queues + "FixedListQueueFree/ItemQueue_1\nclick PanelTalentDetail/ButtonClose\n"
                 + Toughness + Start
-                + "wait 62\nshow " + Talents + "ItemTalent_1\n"
+                // The speed-up is confirmed only after the study finished on server time.
+                + Strength + "click PanelTalentDetail/ButtonSpeedUp\nwait 62\nclick PanelAlert/ButtonSure\n" + Tip + "click PanelTalentDetail/ButtonClose\n"
+                + "show " + Talents + "ItemTalent_1\n"
                 + Toughness + "click PanelTalentDetail/ButtonStart\nwait 0.5\nclick PanelTalentDetail/ButtonSpeedUp\nwait 0.3\nshow PanelAlert\nclick PanelAlert/ButtonSure\n" + Tip + "click PanelTalentDetail/ButtonClose\n"
                 + "click " + Queues + "FixedListQueueVip/ItemQueue_1/ButtonOpen\nwait 0.3\nshow PanelVip/TextPrice\nclick PanelVip/ButtonClose\n"
                 + "click " + Queues + "FixedListQueueMoney/ItemQueue_1/ButtonOpen\nwait 0.3\nshow PanelAlert\nclick PanelAlert/ButtonSure\nwait 0.3\n");
@@ -34,6 +37,7 @@ public class TalentTests
             // Done on server time after 60 s.
             Assert.Contains(Talents + "ItemTalent_1/TextLv: 1\n", output);
             Assert.Contains("PanelAlert/TextDesc: 确定使用1钻石直接完成研究?", output);
+            Assert.Contains("Tips(Clone)/Text: 研究已完成，不需要加速", output);
             Assert.Contains("Tips(Clone)/Text: 坚韧(LV1)研究完成", output);
             Assert.Contains("PanelVip/TextPrice: 价格25元", output);
             Assert.Contains("PanelAlert/TextDesc: 确定使用500钻石解锁队列?", output);
@@ -41,6 +45,8 @@ public class TalentTests
             Assert.Equal("[{\"cfg_talent_id\":1,\"level\":1},{\"cfg_talent_id\":2,\"level\":1}]", SaveEdit.Get(run, "TalentModel_TalentData"));
             Assert.Equal("[]", SaveEdit.Get(run, "TalentModel_QueueData"));
             Assert.Equal("{\"buyMoneyQueueNum\":1}", SaveEdit.Get(run, "TalentModel_ProfileData"));
+            // 1000 less one for the speed-up that was needed and 500 for the paid queue.
+            Assert.Equal(499, (int)JsonNode.Parse(SaveEdit.Get(run, "UserProfile"))["money"]);
         }
     }
 

@@ -202,6 +202,12 @@ namespace Assets.Scripts.model
 
             // The queue slot is chosen before the level and cost checks, but nothing is reserved
             // until the entry is added below. A failed check leaves the queues unchanged.
+            if (getTalentQueueByTalentId(cfgTalentId) != null)
+            {
+                GameManager.instance.viewManager.showWarning("天赋正在研究中");
+                return;
+            }
+
             int queueType = getFreeStudyQueueType; //可用队列类型
             if (queueType <= 0)
             {
@@ -299,9 +305,14 @@ namespace Assets.Scripts.model
 
             int money = (int)param[0];
             // The queue entry captured when the dialog opened is the one removed here. If
-            // checkTalentQueue already finished and removed it while the dialog was open, Remove
-            // finds nothing, but the level is still set again and gems are still spent.
+            // checkTalentQueue already finished and removed it while the dialog was open, nothing
+            // is spent and the level is left as it is.
             SysTalentQueue queueData = (SysTalentQueue)param[1];
+            if (!_talentQueueList.Contains(queueData))
+            {
+                GameManager.instance.viewManager.showWarning("研究已完成，不需要加速");
+                return;
+            }
 
             GameManager.instance.userModel.reduceMoney(money);
 
@@ -358,8 +369,8 @@ namespace Assets.Scripts.model
                     int finishToLevel = queueData.start_level + 1;
 
                     // A talent is levelled once per finished entry. Only one entry per talent is
-                    // expected, because startStudyTalent does not check for an existing entry and
-                    // getTalentQueueByTalentId returns just the first match.
+                    // expected, because startStudyTalent refuses a talent that already has an entry,
+                    // and getTalentQueueByTalentId returns just the first match.
                     talentStudyComplete(queueData.cfg_talent_id, queueData.start_level + 1);
                     finishList.Add(queueData);
 
