@@ -293,12 +293,8 @@ public class BattleItemLogic : MonoBehaviour
         if (tmpAttriDic.ContainsKey(attriId))
         {
             tmpAttriDic[attriId] -= value;
-            // A table entry never drops below 0 on removal, so removing a negative debuff can
-            // leave a leftover 0 instead of the original value.
-            if(tmpAttriDic[attriId] < 0)
-            {
-                tmpAttriDic[attriId] = 0;
-            }
+            // Removal subtracts the value back out, so a debuff still active on the same
+            // attribute keeps its negative share.
 
             if (attriId == 3)//血上限增加或者减少
             {
@@ -620,9 +616,10 @@ public class BattleItemLogic : MonoBehaviour
             stopAttack();
             return;
         }
-        _skillList = new List<CfgSkillRelease>();
-        // Friends keep whatever base attributes were last loaded, since this does not clear or
-        // reload them.
+        // Friends load their base attributes and skills from their config.
+        baseAttriDic.Clear();
+        friend.setBattleAttri(baseAttriDic);
+        _skillList = friend.skillList;
         _curHp = finalMaxHp;
         card = "assets/images/npc/monster_10001.png";
         cardName = "Friend";
@@ -1171,6 +1168,10 @@ public class BattleItemLogic : MonoBehaviour
         for (int i = 0, n = targetList.Count; i < n; i++)
         {
             target = targetList[i];
+            if (null == target || !target.isValid || target.isDie)
+            {
+                continue;
+            }
             //计算伤害
             long damage = 0;
             //计算暴击等等
