@@ -84,6 +84,12 @@ public class BattlePetLogic : MonoBehaviour
             return;
         }
 
+        if (target.isInvulnerable)
+        {
+            target.playInvulnerableBlood(realDamage, pos);
+            return;
+        }
+
         target.playBlood(realDamage, pos);
         target.deductDamage(realDamage);
     }
