@@ -44,6 +44,7 @@ public class BloodLogic : MonoBehaviour {
         if (null == text)
         {
             text = transform.Find("Text").gameObject.GetComponent<Text>();
+            anim = text.GetComponent<Animation>();
         }
 
         text.color = color;        
