@@ -90,7 +90,7 @@ public class CfgReward
         // Packs are '|'-separated, e.g. "1,90100,1|2,20001,2" gives two rewards, in order.
         string[] packAry = packs.Split('|');
         int length = packAry.Length;
-        if (length == 0)
+        if (length == 0 || string.IsNullOrEmpty(packs))
         {
             return rewardList;
         }
