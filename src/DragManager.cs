@@ -106,7 +106,7 @@ public class DragManager : MonoBehaviour
 
                 // The target's box is centred on its transform position in canvas space, so it
                 // matches the visible rect only for a centred pivot. Scale is not applied.
-                RectTransformUtility.ScreenPointToLocalPointInRectangle(_canvas, targetTransform.position, _camera, out slotPosition);
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(_canvas, RectTransformUtility.WorldToScreenPoint(_camera, targetTransform.position), _camera, out slotPosition);
 
 
                 // Edges count as inside. The first target in list order wins when targets overlap.

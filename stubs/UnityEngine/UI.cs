@@ -350,5 +350,11 @@ namespace UnityEngine
             localPoint = new Vector2(screenPoint.x - p.x, screenPoint.y - p.y);
             return true;
         }
+
+        // Overlay canvas: a world position is already a screen point.
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            return new Vector2(worldPoint.x, worldPoint.y);
+        }
     }
 }
