@@ -48,10 +48,10 @@ public class EncryptUtils
     /// <returns></returns>
     public static string XOREncrypt(string p, string key)
     {
-        int len = key.Length;
         int j = 0;
         byte[] ba = Encoding.Default.GetBytes(p);
         byte[] bk = Encoding.UTF8.GetBytes(key);
+        int len = bk.Length;
         for (int i = 0, fLen = ba.Length; i < fLen; i++)
         {
             ba[i] = (byte)(ba[i] ^ bk[j % len]);
