@@ -59,16 +59,16 @@ public class LogBattle : IMetaData
 		this.id = (string)data["id"];
 		this.attacker_document_id = (string)data["attacker_document_id"];
 		this.attacker_name = (string)data["attacker_name"];
-		this.attacker_lv = int.Parse((string)data["attacker_lv"]);
-		this.attacker_rank_before = int.Parse((string)data["attacker_rank_before"]);
-		this.attacker_rank_after = int.Parse((string)data["attacker_rank_after"]);
+		this.attacker_lv = int.Parse(data["attacker_lv"].ToString());
+		this.attacker_rank_before = int.Parse(data["attacker_rank_before"].ToString());
+		this.attacker_rank_after = int.Parse(data["attacker_rank_after"].ToString());
 		this.defender_document_id = (string)data["defender_document_id"];
 		this.defender_name = (string)data["defender_name"];
-		this.defender_lv = int.Parse((string)data["defender_lv"]);
-		this.defender_rank_before = int.Parse((string)data["defender_rank_before"]);
-		this.defender_rank_after = int.Parse((string)data["defender_rank_after"]);
-		this.time = int.Parse((string)data["time"]);
-		this.result = int.Parse((string)data["result"]);
+		this.defender_lv = int.Parse(data["defender_lv"].ToString());
+		this.defender_rank_before = int.Parse(data["defender_rank_before"].ToString());
+		this.defender_rank_after = int.Parse(data["defender_rank_after"].ToString());
+		this.time = int.Parse(data["time"].ToString());
+		this.result = int.Parse(data["result"].ToString());
 
 	}
 
