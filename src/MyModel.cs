@@ -159,7 +159,15 @@ internal class MyModel
 		string className = br.ReadString();
 		//实例化obj
 		MyModel obj = System.Reflection.Assembly.GetExecutingAssembly().CreateInstance(className) as MyModel;
-		obj.fromBytes(br);
+		FieldInfo[] filedInfos = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
+		for (int i = 0; i < filedInfos.Length; i++)
+		{
+			string typeName = filedInfos[i].FieldType.Name;
+			if (typeName.Equals("String") || typeName.Equals("Int32") || typeName.Equals("List`1"))
+			{
+				obj.fromBytes(br);
+			}
+		}
 		return obj;
 	}
 
