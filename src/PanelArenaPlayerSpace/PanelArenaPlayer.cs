@@ -272,6 +272,7 @@ namespace PanelArenaPlayerSpace
         private Button ButtonBattle;
 
         private SysArenaRank _rankData;
+        private SysArenaRank _pendingTarget;
 
         public override void initComponent(ScrollRect scrollRect)
         {
@@ -301,9 +302,9 @@ namespace PanelArenaPlayerSpace
             {
                 return;
             }
-            // The opponent is fetched by rank. OnInfoLoaded reads _rankData when the reply
-            // arrives, so if the row was recycled in the meantime, the fight uses that row's newer
-            // data.
+            // The opponent is fetched by rank. The record is kept at click time, so a row recycled
+            // before the reply arrives does not change the opponent.
+            _pendingTarget = _rankData;
             StartCoroutine(GameManager.instance.arenaModel.loadTargetInfo(_rankData.rank,OnInfoLoaded));
         }
 
@@ -312,7 +313,7 @@ namespace PanelArenaPlayerSpace
             if (!isSuc)
                 return;
 
-            GameManager.instance.arenaModel.battleWithPlayer(_rankData, data);
+            GameManager.instance.arenaModel.battleWithPlayer(_pendingTarget, data);
         }
 
         public override void setData(object data)
