@@ -186,10 +186,18 @@ public class PanelArmorAttri : MonoBehaviour
 
     private void onArmorStateChange(System.Object data)
     {
+        if (armor == null)
+        {
+            return;
+        }
         refresh();
     }
     private void onArmorAttriChange(System.Object data)
     {
+        if (armor == null)
+        {
+            return;
+        }
         refresh();
     }
     private void onArmorLockStateChange(System.Object data)
