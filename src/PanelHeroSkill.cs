@@ -216,8 +216,12 @@ public class PanelHeroSkill : MonoBehaviour {
 
     private void onHeroClick(object data)
     {
-        // Writes the field directly to skip the setter, which would try to deselect an item in the
-        // old hero's skill list.
+        // Clears the highlighted skill while the old hero's skill list is still in place, then
+        // writes the field directly to skip the setter's detail refresh.
+        if (_curSkillIdx >= 0)
+        {
+            (skillList.itemList[_curSkillIdx] as ItemHeroSkill).setSelected(false);
+        }
         _curSkillIdx = -1;
         curHeroIdx = (int)data - 1;
     }
