@@ -19,7 +19,7 @@ public class PlayerPrefsExtend : MonoBehaviour
 			switch (infos[i].FieldType.Name)
 			{
 				case "String":
-					MyPrefs.SetString(fullName, infos[i].GetValue(o).ToString());
+					MyPrefs.SetString(fullName, (string)infos[i].GetValue(o) ?? string.Empty);
 					break;
 				case "Int32":
 				case "Int64":
