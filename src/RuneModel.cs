@@ -135,7 +135,7 @@ public class RuneModel : BaseModel {
                     SysRune srune = runeList[curRuneIndex];
                     // Skips runes whose stock ran out, including runes used up by earlier sockets
                     // in this loop, since putonRuneToPos decrements count.
-                    if (srune.count <= 0) {
+                    if (srune.useableCount <= 0) {
                         curRuneIndex++;
                         continue;
                     }
@@ -263,7 +263,7 @@ public class RuneModel : BaseModel {
                 for (int i = 0, il = sysRuneList.Count; i < il; i++) {
                     // Sums count across runes of the grade, e.g. stocks 2 and 3 reach five, so one
                     // grade may fill all slots from several rune kinds.
-                    sameGradeCount += sysRuneList[i].count;
+                    sameGradeCount += sysRuneList[i].useableCount;
                     if (sameGradeCount >= MAX_FUSION_POS) {
                         grade = sysRuneList[i].grade;
                         canFind = true;
