@@ -97,8 +97,9 @@ class ShopUI
     /// </summary>
     void onUserLevelUpgrade(object data)
     {
+        bool wasLocked = TextUnlock.gameObject.activeSelf;
         refreshUnlock();
-        if (isUnlock)
+        if (wasLocked && isUnlock)
         {
             GameManager.instance.userModel.autoRefreshShopList();
             refreshShop();
@@ -164,10 +165,10 @@ class ShopUI
     {
         // Example: last refresh 1000, duration 3600, server time 4500 gives 100 seconds left.
         long leftTime = GameManager.instance.userModel.lastAutoRefreshShopTime + GameManager.instance.cfgManager.shopAutoRefreshDuration - TimeUtils.instance.serverTime;
-        TextRefreshAuto.text = TimeUtils.instance.getLeftTimeFormatBySec(leftTime);
-        // Only an exact zero triggers the auto-refresh; a tick that skips zero and lands on a
-        // negative value does not fire it.
-        if(0 == leftTime)
+        TextRefreshAuto.text = TimeUtils.instance.getLeftTimeFormatBySec(leftTime < 0 ? 0 : leftTime);
+        // Zero or a negative value triggers the auto-refresh, so a tick that skips zero still
+        // fires it.
+        if(leftTime <= 0)
         {
             GameManager.instance.userModel.autoRefreshShopList();
             refreshShop();
