@@ -60,7 +60,12 @@ public class TimeUtils : MonoBehaviour
 				}
 			}
 
-			long tmpServerTime = long.Parse(serverTimeStr);
+			long tmpServerTime;
+			if(!long.TryParse(serverTimeStr, out tmpServerTime))
+			{
+				handler(true,"time parse error");
+				yield break;
+			}
 			instance.initServerTime(tmpServerTime);
 			handler(false,null);
 		}
