@@ -204,6 +204,11 @@ public class UILoading : MonoBehaviour
 		                               {
 			'$'
 		});
+		if (strs.Length < 2)
+		{
+			this.onUpdateMsg("网络连接失败");
+			yield break;
+		}
 		string ederService = strs[1];
 		string noticeContent = strs[0];
 		this.serverCfg = JsonMapper.ToObject(noticeContent);
