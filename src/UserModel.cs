@@ -1289,9 +1289,8 @@ public class UserModel:BaseModel {
 		 */ 
 		public bool repair()
 		{
-			// Rolls the base value again and, if the new value differs from the stored one,
-			// rerolls every stat through createArmorGradeAttri. Both are random, so a matching
-			// value only means this roll happened to match.
+			// Checks the stored base value against the range its grade allows and, if it falls
+			// outside, rerolls every stat through createArmorGradeAttri.
 			if(0<grade)
 			{
 				CfgManager.CfgArmorGrade cfgArmorGrade=GameManager.instance.cfgManager.getArmorGrade(grade);
@@ -1307,7 +1306,16 @@ public class UserModel:BaseModel {
 						// The factor is in units of 1/10000. For a base of 200 with factor 9500,
 						// the result is ceil(190.0) = 190. Random.Range with ints excludes
 						// maxFactor.
-						newBaseAttriValue=(int)Mathf.Ceil(cfgArmor.baseAttriValue*(UnityEngine.Random.Range(minFactor,maxFactor)*0.0001f));
+						int lowValue=(int)Mathf.Ceil(cfgArmor.baseAttriValue*(minFactor*0.0001f));
+						int highValue=(int)Mathf.Ceil(cfgArmor.baseAttriValue*(Mathf.Max(minFactor,maxFactor-1)*0.0001f));
+						if(this.baseAttriValue>=Mathf.Min(lowValue,highValue) && this.baseAttriValue<=Mathf.Max(lowValue,highValue))
+						{
+							newBaseAttriValue=this.baseAttriValue;
+						}
+						else
+						{
+							newBaseAttriValue=(int)Mathf.Ceil(cfgArmor.baseAttriValue*(UnityEngine.Random.Range(minFactor,maxFactor)*0.0001f));
+						}
 					}
 					else
 					{
@@ -2656,6 +2664,10 @@ public class UserModel:BaseModel {
 
 		// Sets level from the saved userLv, which unlocks skills and rebuilds stats using the
 		// loaded parts and pets.
+		if(role.level==userLv)
+		{
+			role.resetHeroAttri();
+		}
 		role.level=userLv;
 		
 		// Adds to the list without clearing it. Loading twice puts the role in the list twice.
@@ -2721,8 +2733,8 @@ public class UserModel:BaseModel {
 	}
 
 	/// <summary>
-	/// Rerolls each armor whose base value fails to match a new random roll, then recomputes the
-	/// role once if any changed.
+	/// Rerolls each armor whose base value is outside the range its grade allows, then recomputes
+	/// the role once if any changed.
 	/// </summary>
 	public void repairArmor(){
 		int num=0;
@@ -3205,15 +3217,14 @@ public class UserModel:BaseModel {
 	}
 	
 	/// <summary>
-	/// Inserts each item at a random index from 0 to Count-1. The last position is never chosen, so
-	/// the shuffle is not uniform.
+	/// Inserts each item at a random index from 0 to Count, so any position can be chosen.
 	/// </summary>
 	private List<T> RandomSortList<T>(List<T> ListT)
 	{
 		List<T> newList = new List<T>();
 		foreach (T item in ListT)
 		{            
-			int index = UnityEngine.Random.Range(0, newList.Count);
+			int index = UnityEngine.Random.Range(0, newList.Count + 1);
 			newList.Insert(index, item);
 		}
 		return newList;

@@ -99,6 +99,8 @@ public class BagTests
                 ["petFragments"] = "[]",
                 ["Role"] = RoleWith(5, 10000003),
             }, new Dictionary<string, long> { ["gold"] = 1000000, ["money"] = 30, ["userLv"] = 1, ["exp"] = 0 });
+            // The start repairs only armours whose base value is outside their grade's range.
+            run.Server.Config["notice"]["repairArmor"] = 1;
 
             string output = run.Play(GameRun.Login + Role
                 + "click PanelRole/ItemGood5\nclick PanelArmorAttri/ButtonPutOn\n" + Tip
@@ -135,6 +137,10 @@ public class BagTests
             JsonNode part7 = Saved(run, "Role")["parts"].AsArray().First(p => (int)p["part"] == 7);
             Assert.Equal(10000001, (int)part7["sysArmorId"]);
             Assert.Equal(0, GoodCount(run, 90900));
+            // The sword's base value is within its grade's range: the repair at start left it alone.
+            JsonNode sword = SavedArmor(run, 10000002);
+            Assert.Equal(190, (int)sword["baseAttriValue"]);
+            Assert.Equal(0, (int)sword["additionalAttri1Id"]);
             JsonNode body = SavedArmor(run, 10000003);
             Assert.Equal(3, (int)body["attriResetNumToday"]);
             Assert.Equal(0, (int)body["lockState"]);

@@ -31,7 +31,8 @@ public class UpdateTests
             using (var run = new GameRun(cdn))
             {
                 var requests = CdnLog(run);
-                string output = run.Play("wait 15\nshow UILoading/TextMsg\n" + Start + "show UIMain/Npc1\n");
+                // Under seed 1 the new role meets the thief first; its 20 s end before the level battle.
+                string output = run.Play("wait 15\nshow UILoading/TextMsg\n" + Start + "wait 20\nshow UIMain/Npc1\n");
                 Assert.Contains("UILoading/TextMsg: 文件更新完成,请点击进入游戏", output);
                 Assert.Equal(new[] { "version.update", "resources.update", "CfgBattleItem_en.json" }, requests.ToArray());
                 Assert.Contains("UIMain/Npc1/TextName: 新", output);
