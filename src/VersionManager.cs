@@ -36,6 +36,7 @@ public class VersionManager
 	private LoadedComplete onComplete;
 	private int totalNum;
 	private int curIdx;
+	private bool _loadFailed;
 	
 	private List<string> removeFileList = new List<string>();
 	
@@ -363,6 +364,8 @@ public class VersionManager
 				  	LogManager.instance.postMsg("checklist Processing the request Timed Out!");
 				  	break;
 		}
+		if (!(req.State == HTTPRequestStates.Finished && resp.IsSuccess) && _OnCheckForVersionFail != null)
+			_OnCheckForVersionFail();
 	}
 	
 	private void onFileUpdated()
@@ -372,6 +375,13 @@ public class VersionManager
 		int len = removeFileList.Count;
 		if(len ==0)
 			LogManager.instance.Log("没有文件需要删除");
+		if(_loadFailed)
+		{
+			onUpdateMsg("文件更新失败");
+			if(_OnCheckForVersionFail!=null)
+			_OnCheckForVersionFail();
+			return;
+		}
 		foreach(string fileName in removeFileList)
 			File.Delete(getFilePath(fileName));
 		//保存新版的checklist文件
@@ -416,6 +426,7 @@ public class VersionManager
 		this.onComplete = onComplete;
 	 	totalNum = _resList.Count;
 		curIdx = 0;
+		_loadFailed = false;
 		loadFile ();
 	}
 	
@@ -450,6 +461,7 @@ public class VersionManager
 			}
 		} else {
 			LogManager.instance.postMsg("Load error! req.State:"  + req.State + " filePath:"+ path + ",req.Uri:" + req.Uri);
+			_loadFailed = true;
 		}
 		loadFile();
 	}

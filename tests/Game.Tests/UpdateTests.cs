@@ -31,6 +31,13 @@ public class UpdateTests
             using (var run = new GameRun(cdn))
             {
                 var requests = CdnLog(run);
+                // While the changed table can't be fetched the update fails, and the cache keeps its build.
+                string tablePath = Path.Combine(cdn, "CfgBattleItem_en.json");
+                File.Move(tablePath, tablePath + ".away");
+                Assert.Contains("UILoading/TextMsg: 文件更新失败", run.Play("wait 15\nshow UILoading/TextMsg\n"));
+                Assert.Equal("1", File.ReadAllText(Path.Combine(run.DataDir, "cache", "build")));
+                File.Move(tablePath + ".away", tablePath);
+                requests.Clear();
                 // Under seed 1 the new role meets the thief first; its 20 s end before the level battle.
                 string output = run.Play("wait 15\nshow UILoading/TextMsg\n" + Start + "wait 20\nshow UIMain/Npc1\n");
                 Assert.Contains("UILoading/TextMsg: 文件更新完成,请点击进入游戏", output);
