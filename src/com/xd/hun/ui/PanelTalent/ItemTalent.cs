@@ -20,8 +20,7 @@ namespace com.xd.hun.ui.PanelTalent {
 
         }
         /// <summary>
-        /// The click and scroll handlers are set only once. The queue event is attached on every
-        /// call.
+        /// The click and scroll handlers and the queue event are set only once.
         /// </summary>
         public void initComponent2(ScrollRect scrollRect,ViewBase view) {
             if (null == _view) {
@@ -31,8 +30,8 @@ namespace com.xd.hun.ui.PanelTalent {
                 // The list's ScrollRect is passed on, so drags that start on a cell can still
                 // scroll the list.
                 EventTriggerListener.Get(gameObject).scrollRect = scrollRect;
+                EventsMgr.instance.AttachEvent(GameEvents.TALENT_STUDY_QUEUE_CHANGE, onTalentQueueChange);
             }
-            EventsMgr.instance.AttachEvent(GameEvents.TALENT_STUDY_QUEUE_CHANGE, onTalentQueueChange);
         }
 
         private void onItemClick(GameObject obj) {
@@ -53,6 +52,9 @@ namespace com.xd.hun.ui.PanelTalent {
         }
 
         private void onTalentQueueChange(object data) {
+            if (this == null) {
+                return;
+            }
             refresh();
         }
         /// <summary>
