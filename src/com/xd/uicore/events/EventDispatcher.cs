@@ -35,8 +35,8 @@ namespace com.xd.uicore.events
 		}
 		
 		/// <summary>
-		/// The count is read once before the loop. A handler that removes a listener during
-		/// dispatch shortens the list and can cause an index error or a skipped handler; one added
+		/// The list is copied before the loop. A handler that removes a listener during
+		/// dispatch does not disturb this pass; one added
 		/// during dispatch is not called this time.
 		/// </summary>
 		public void dispachEvent(string eventName,object data)
@@ -49,6 +49,7 @@ namespace com.xd.uicore.events
 			
 			if (list != null)
             {
+                list = new List<EventHandler>(list);
                 nLen = list.Count;
             }
 			
