@@ -105,7 +105,8 @@ namespace com.xd.utils.numberchooser{
 		private void onTextChange(string value){
 			isTextChangeFlag = true;
 			// Blank text counts as 0 and is then raised to the minimum.
-			this._curValue = string.Empty == value.Trim()?0:int.Parse(value);
+			long parsedValue;
+			this._curValue = (string.Empty == value.Trim() || !long.TryParse(value, out parsedValue))?0:(int)Math.Max(int.MinValue, Math.Min(int.MaxValue, parsedValue));
 			checktextInputRange();
 			sliderRefresh();
 			checkValueChange();
