@@ -50,7 +50,7 @@ namespace old
                     LogManager.instance.Log("实例化");
                 }
             }
-            else if (dataLen < itemLen)
+            else
             {
                 for (int i = 0; i < dataLen; i++)
                 {
