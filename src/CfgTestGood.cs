@@ -22,23 +22,21 @@ public class CfgTestGood
 		{
 			LogManager.instance.Log("没有");
 		}
-		// Numeric fields must be stored as JSON strings; a number value fails the string cast.
-		id = int.Parse((string)data["id"]);
-		type = int.Parse((string)data["type"]);
+		// Numeric fields are read from JSON strings or numbers, so toJsonData's output reads back.
+		id = int.Parse(data["id"].ToString());
+		type = int.Parse(data["type"].ToString());
 		name = (string)data["name"];
 		desc = (string)data["desc"];
 		cfgstr = (string)data["cfgstr"];
 		image = (string)data["image"];
-		sellGold = int.Parse((string)data["sellgold"]);
-		composeNum = int.Parse((string)data["composenum"]);
-		composeCfgGoodId = int.Parse((string)data["composecfggoodid"]);
+		sellGold = int.Parse(data["sellgold"].ToString());
+		composeNum = int.Parse(data["composenum"].ToString());
+		composeCfgGoodId = int.Parse(data["composecfggoodid"].ToString());
 	}
 
 	public JsonData toJsonData()
 	{
 		JsonData jsonData = new JsonData();
-		// Writes the numbers as real JSON numbers, so this output cannot be read back by fromJson
-		// without changing it.
 		jsonData["id"] = id;
 		jsonData["type"] = type;
 		jsonData["name"] = name;
