@@ -209,11 +209,11 @@ public class UILoading : MonoBehaviour
 			this.onUpdateMsg("网络连接失败");
 			yield break;
 		}
-		string ederService = strs[1];
+		string sign = strs[1];
 		string noticeContent = strs[0];
 		this.serverCfg = JsonMapper.ToObject(noticeContent);
 		string md5Str = PanelCDKey.Md5(noticeContent + UILoading.KEY_SERV_DATA);
-		if (!ederService.ToUpper().Equals(md5Str))
+		if (!sign.ToUpper().Equals(md5Str))
 		{
 			this.onUpdateMsg("修改了配置");
 			this.textNotice.text = "修改了配置";
