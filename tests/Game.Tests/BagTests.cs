@@ -5,8 +5,8 @@ using System.Text.Json.Nodes;
 using Xunit;
 
 /// <summary>
-/// Role screen, bag, armour and goods (jobs J11-J15). Each test makes a role, writes the bag it
-/// needs into the saved game (the game's own save format, jobs.md 4.3), then plays the job
+/// Role screen, bag, armour and goods. Each test makes a role, writes the bag it
+/// needs into the saved game (the game's own save format), then plays the job
 /// through the screens.
 /// </summary>
 public class BagTests
@@ -74,7 +74,7 @@ public class BagTests
     }
 
     /// <summary>
-    /// J13 and J12. The bag is full (3 goods + 47 armours = packNum 50), so battle drops are lost
+    /// The bag is full (3 goods + 47 armours = packNum 50), so battle drops are lost
     /// and the cells keep their order: goods 1-3, the unidentified crystal 4, the level-20 sword 5,
     /// 45 helmets after; a body armour with two affixes is worn.
     /// </summary>
@@ -152,7 +152,7 @@ public class BagTests
     }
 
     /// <summary>
-    /// J11 and J14: bag pages and their unlock price, the attribute panel, bulk sell by grade
+    /// Bag pages and their unlock price, the attribute panel, bulk sell by grade
     /// (a locked armour stays), auto-sell of the grades a box drops, and reincarnation at level 50.
     /// </summary>
     [Fact]
@@ -214,7 +214,7 @@ public class BagTests
     }
 
     /// <summary>
-    /// J15: every kind of good from the bag, from the last cell back so the cells keep their
+    /// Every kind of good from the bag, from the last cell back so the cells keep their
     /// places: compose gems (the count chooser keeps to what the stack allows), open a box and a
     /// pack, use a buff and an exp potion, compose strengthening stones and go to the forge, sell
     /// the scrolls, sell and use a pet fragment, and use hang-up potions up to the daily limit.

@@ -5,7 +5,7 @@ using System.Text.Json;
 using GameServer;
 using Xunit;
 
-/// <summary>J30 upload with a new account, J5 restore by account.</summary>
+/// <summary>Upload with a new account, restore by account.</summary>
 public class CloudSaveTests
 {
     const string OpenUpload = "click UIMain/ButtonSetting\nwait 1\nclick PanelSetting/ButtonUpload\nwait 1\n";

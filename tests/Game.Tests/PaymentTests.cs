@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Paying (jobs J21 charge tab, J22 buy, J23 packs): the payment SDK stand-in answers unpaid from the
+// Paying (the shop's charge tab, VIP buy, packs): the payment SDK stand-in answers unpaid from the
 // start; only PaidPurchasesCreditWhatTheGameSells sets it to pay, in this process.
 public class PaymentTests
 {

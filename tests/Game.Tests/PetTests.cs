@@ -1,7 +1,7 @@
 using System.Text.Json.Nodes;
 using Xunit;
 
-// Job J20: the partner panel (PanelPet) buys pets with diamonds, sends them to slot 1 or 2, recalls
+// The partner panel (PanelPet) buys pets with diamonds, sends them to slot 1 or 2, recalls
 // them and stars them up with fragments.
 public class PetTests
 {

@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Job J21: the shop (PanelShop): the random shop bought with gold or diamonds, refreshed with
+// The shop (PanelShop): the random shop bought with gold or diamonds, refreshed with
 // diamonds once unlocked by level and on its own on time, and the discount shop with its time windows.
 public class ShopTests
 {

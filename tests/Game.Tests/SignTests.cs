@@ -2,7 +2,7 @@ using System;
 using System.Text.Json.Nodes;
 using Xunit;
 
-// Job J23: daily sign-in (PanelSign): today only up to the 25th, missed days filled up for diamonds,
+// Daily sign-in (PanelSign): today only up to the 25th, missed days filled up for diamonds,
 // the 25-day reward once, VIPs rewarded twice, a new month starting over. Server time is set to
 // chosen days.
 public class SignTests

@@ -7,7 +7,7 @@ using System.Security.Cryptography;
 using System.Text;
 using Xunit;
 
-/// <summary>J1: the loading screen's resource hot-update, refresh cache and forced update.</summary>
+/// <summary>The loading screen's resource hot-update, refresh cache and forced update.</summary>
 public class UpdateTests
 {
     const string Start = "click UILoading/ButtonStart\nwait 5\ntype UICreateRole/InputFieldName Hero\nclick UICreateRole/ButtonCreate\nwait 5\n";

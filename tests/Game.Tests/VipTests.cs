@@ -1,6 +1,6 @@
 using Xunit;
 
-// Job J22: VIP (PanelVip): the daily diamonds once a day and the purchase bonus once a purchase,
+// VIP (PanelVip): the daily diamonds once a day and the purchase bonus once a purchase,
 // while the VIP runs on server time. (Buying is in PaymentTests.)
 public class VipTests
 {
