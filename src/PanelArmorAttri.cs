@@ -186,18 +186,10 @@ public class PanelArmorAttri : MonoBehaviour
 
     private void onArmorStateChange(System.Object data)
     {
-        if (armor == null)
-        {
-            return;
-        }
         refresh();
     }
     private void onArmorAttriChange(System.Object data)
     {
-        if (armor == null)
-        {
-            return;
-        }
         refresh();
     }
     private void onArmorLockStateChange(System.Object data)
@@ -211,10 +203,14 @@ public class PanelArmorAttri : MonoBehaviour
         refresh();
     }
     /// <summary>
-    /// Requires armor to be set; unlike the other refresh helpers it has no null check.
+    /// Like the other refresh helpers, does nothing until an armor is set.
     /// </summary>
     private void refresh()
     {
+        if (armor == null)
+        {
+            return;
+        }
         TextName.text = armor.name;
         TextStrongLv.gameObject.SetActive(null != armor.hero);
         TextStrongAdded.gameObject.SetActive(null != armor.hero);
