@@ -69,24 +69,16 @@ public class BattlePetLogic : MonoBehaviour
     {
         long realDamage = (long)Mathf.Ceil(realPercent * masterDamage);
 
-        // A zero or negative result still shows a number, using the invulnerable display when the
-        // target is invulnerable, but nothing is deducted.
-        if (realDamage <= 0)
-        {
-            if (target.isInvulnerable)
-            {
-                target.playInvulnerableBlood(realDamage, pos);
-            }
-            else
-            {
-                target.playBlood(0, pos);
-            }
-            return;
-        }
-
+        // An invulnerable target shows the invulnerable display and loses nothing; a zero or
+        // negative result still shows a number, but nothing is deducted.
         if (target.isInvulnerable)
         {
             target.playInvulnerableBlood(realDamage, pos);
+            return;
+        }
+        if (realDamage <= 0)
+        {
+            target.playBlood(0, pos);
             return;
         }
 
