@@ -200,14 +200,14 @@ namespace Assets.Scripts.model
                 return;
             }
 
-            // The queue slot is chosen before the level and cost checks, but nothing is reserved
-            // until the entry is added below. A failed check leaves the queues unchanged.
             if (getTalentQueueByTalentId(cfgTalentId) != null)
             {
                 GameManager.instance.viewManager.showWarning("天赋正在研究中");
                 return;
             }
 
+            // The queue slot is chosen before the level and cost checks, but nothing is reserved
+            // until the entry is added below. A failed check leaves the queues unchanged.
             int queueType = getFreeStudyQueueType; //可用队列类型
             if (queueType <= 0)
             {
