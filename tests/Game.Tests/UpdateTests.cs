@@ -35,7 +35,8 @@ public class UpdateTests
                 string tablePath = Path.Combine(cdn, "CfgBattleItem_en.json");
                 File.Move(tablePath, tablePath + ".away");
                 Assert.Contains("UILoading/TextMsg: 文件更新失败", run.Play("wait 15\nshow UILoading/TextMsg\n"));
-                Assert.Equal("1", File.ReadAllText(Path.Combine(run.DataDir, "cache", "build")));
+                string cache = Path.Combine(run.DataDir, "cache");
+                Assert.Equal("1", File.ReadAllText(Path.Combine(cache, "build")));
                 File.Move(tablePath + ".away", tablePath);
                 requests.Clear();
                 // Under seed 1 the new role meets the thief first; its 20 s end before the level battle.
@@ -43,7 +44,6 @@ public class UpdateTests
                 Assert.Contains("UILoading/TextMsg: 文件更新完成,请点击进入游戏", output);
                 Assert.Equal(new[] { "version.update", "resources.update", "CfgBattleItem_en.json" }, requests.ToArray());
                 Assert.Contains("UIMain/Npc1/TextName: 新", output);
-                string cache = Path.Combine(run.DataDir, "cache");
                 Assert.Equal("2", File.ReadAllText(Path.Combine(cache, "build")));
                 Assert.Equal(File.ReadAllText(Path.Combine(cdn, "resources.update")), File.ReadAllText(Path.Combine(cache, "resources.update")));
                 Assert.False(File.Exists(Path.Combine(cache, "upgrade.mp3")));
