@@ -23,7 +23,6 @@ public class CloudDocumentModel : BaseModel {
 		JsonData jsonData = new JsonData ();
 		jsonData ["uploadTime"] = uploadTime;
 		jsonData ["passport"] = passport;
-		jsonData ["password"] = password;
 		return jsonData.ToJson ();
 	}
 
@@ -69,10 +68,11 @@ public class CloudDocumentModel : BaseModel {
 		sb.Append (Main.API_URL + "register.php");
 		sb.Append ("?document_id=" + GameManager.instance.userModel.userId);
 		sb.Append ("&passport=" + WWW.EscapeURL(passport));
-		sb.Append ("&password=" + WWW.EscapeURL(password));
+		WWWForm form = new WWWForm ();
+		form.AddField ("password", password);
 		string sign = StringUtils.Md5 (GameManager.instance.userModel.userId + passport + password + KEY_REG_UPLOAD);
 		sb.Append ("&sign=" + sign);
-		WWW www = new WWW (sb.ToString ());
+		WWW www = new WWW (sb.ToString (), form);
 		yield return www;
 		if (null != www.error) {
 			LogManager.instance.postMsg ("账号信息创建失败:" + www.error);
@@ -175,10 +175,11 @@ public class CloudDocumentModel : BaseModel {
 		StringBuilder sb = new StringBuilder ();
 		sb.Append (Main.API_URL + "downloadDocument.php");
 		sb.Append ("?passport=" + WWW.EscapeURL(inputPassport));
-		sb.Append ("&password=" + WWW.EscapeURL(inputPassword));
+		WWWForm form = new WWWForm ();
+		form.AddField ("password", inputPassword);
 		string sign = StringUtils.Md5 (inputPassport + inputPassword + KEY_DOWNLOAD);
 		sb.Append ("&sign=" + sign);
-		WWW www = new WWW (sb.ToString ());
+		WWW www = new WWW (sb.ToString (), form);
 		yield return www;
 		if (null != www.error) {
 			GameManager.instance.viewManager.showWarning ("玩家存档下载失败" + www.error);

@@ -29,8 +29,10 @@ public class CloudSaveTests
         {
             run.Server.State.Accounts["taken"] = new Account { Password = "x", DocumentId = "someone" };
             var uploads = new List<string>();
+            var requests = new List<string>();
             run.Server.Log = line =>
             {
+                lock (requests) requests.Add(line);
                 if (line.Contains("uploaduserinfo"))
                     lock (uploads) uploads.Add(run.Server.State.Saves.Values.Single().Info);
             };
@@ -47,6 +49,10 @@ public class CloudSaveTests
             Assert.True(Profile(uploads[0]).GetProperty("exp").GetInt64() != Profile(uploads[1]).GetProperty("exp").GetInt64()
                 || Profile(uploads[0]).GetProperty("userLv").GetInt32() < Profile(uploads[1]).GetProperty("userLv").GetInt32());
             Assert.Equal(uploads[1], run.Server.State.Saves[userId].Info);
+            // The password goes in the request's body, and neither the saved game nor the upload keeps it.
+            Assert.DoesNotContain(requests, line => line.Contains("password"));
+            Assert.DoesNotContain("password", Prefs(run)["CloudDocumentModel_PROFILE"]);
+            Assert.DoesNotContain("password", uploads[1]);
         }
     }
 
@@ -69,12 +75,15 @@ public class CloudSaveTests
             Assert.DoesNotContain("UIMain/TextName", output);
 
             run.Server.BadSigns.Clear();
+            var requests = new List<string>();
+            run.Server.Log = line => { lock (requests) requests.Add(line); };
             output = run.Play(open + "click PanelDownloadDocument/ButtonSure\nwait 1\nshow\n" + Download("alice", "")
                 + Download("alice", "wrong") + Download("alice", "pw") + "wait 10\nshow UIMain/TextName\n");
             Assert.Contains("Tips(Clone)/Text: 账号不能为空", output);
             Assert.Contains("Tips(Clone)/Text: 密码不能为空", output);
             Assert.Contains("Tips(Clone)/Text: 账号或密码错误", output);
             Assert.Contains("UIMain/TextName: Hero", output);
+            Assert.DoesNotContain(requests, line => line.Contains("password"));
             Dictionary<string, string> prefs = Prefs(run);
             Assert.Equal("oh", prefs["CREATE_ROLE_KEY_2"]);
             JsonElement restored = Profile(prefs["UserProfile"]);
