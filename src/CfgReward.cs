@@ -420,7 +420,7 @@ public class CfgRewardArmor : CfgReward
     {
         get
         {
-            return false;
+            return true;
         }
     }
 
