@@ -1697,7 +1697,12 @@ public class BattleItemLogic : MonoBehaviour
         {
             StopCoroutine(battleCoroutine);
         }
-
+        EventsMgr.instance.DetachEvent(GameEvents.HERO_ATTRI_CHANGE, onHeroAttriChange);
+        EventsMgr.instance.DetachEvent(GameEvents.ROLE_RELEASE_SKILL, onRoleReleaseSkill);
+        EventsMgr.instance.DetachEvent(GameEvents.NPC_RELEASE_SKILL, onNpcReleaseSkill);
+        EventsMgr.instance.DetachEvent(GameEvents.USER_LEVEL_UPGRADE, onUserLevelUpgrade);
+        EventsMgr.instance.DetachEvent(GameEvents.ROLE_USE_GOOD_SKILL, onRoleUseGoodSkill);
+        EventsMgr.instance.DetachEvent(GameEvents.BATTLE_ROUND_FINISH, onBattleRoundFinish);
     }
 
     #region 震动

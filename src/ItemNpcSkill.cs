@@ -54,6 +54,12 @@ public class ItemNpcSkill : old.ItemBase
         EventsMgr.instance.AttachEvent(GameEvents.BATTLE_ROUND_FINISH, onBattleChange);
     }
 
+    void OnDestroy()
+    {
+        EventsMgr.instance.DetachEvent(GameEvents.BATTLE_ROUND_START, onBattleChange);
+        EventsMgr.instance.DetachEvent(GameEvents.BATTLE_ROUND_FINISH, onBattleChange);
+    }
+
     private void onBattleChange(object data)
     {
         _isCooling = false;

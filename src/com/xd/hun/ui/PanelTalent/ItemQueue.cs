@@ -41,6 +41,12 @@ namespace com.xd.hun.ui.PanelTalent {
 
             EventsMgr.instance.AttachEvent(GameEvents.TALENT_MONEY_QUEUE_CHANGE, onMoneyQueueChange);
         }
+        void OnDestroy() {
+            EventsMgr.instance.DetachEvent(GameEvents.SERVER_TIME_EVENT, onServerTime);
+            EventsMgr.instance.DetachEvent(GameEvents.BUY_VIP, onVipChange);
+            EventsMgr.instance.DetachEvent(GameEvents.VIP_END, onVipChange);
+            EventsMgr.instance.DetachEvent(GameEvents.TALENT_MONEY_QUEUE_CHANGE, onMoneyQueueChange);
+        }
         private void onServerTime(object data) {
             refreshLefttime();
         }
