@@ -31,13 +31,13 @@ namespace com.xd.hun.ui.PanelTalentDetail {
                 // The countdown text lives inside the speed up button, so it shows only while that
                 // button does.
                 TextTimeLeft = _view.ButtonSpeedUp.transform.Find("TextTimeLeft").GetComponent<Text>();
+
+                _view.ButtonClose.onClick.AddListener(onButtonCloseClick);
+
+                _view.ButtonStart.onClick.AddListener(onButtonStartClick);
+
+                _view.ButtonSpeedUp.onClick.AddListener(onButtonSpeedUpClick);
             }
-
-            _view.ButtonClose.onClick.AddListener(onButtonCloseClick);
-            
-            _view.ButtonStart.onClick.AddListener(onButtonStartClick);
-
-            _view.ButtonSpeedUp.onClick.AddListener(onButtonSpeedUpClick);
         }
 
         private Text TextTimeLeft;
