@@ -255,7 +255,7 @@ public class GameManager
         byte[] byteMD5 = fmd5.ComputeHash(byteNew);
         string resultString = null;
         for (int i = 0; i < byteMD5.Length; i++)
-            resultString = resultString + byteMD5[i].ToString("x");
+            resultString = resultString + byteMD5[i].ToString("x2");
         return resultString;
     }
 
