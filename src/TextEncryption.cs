@@ -29,12 +29,12 @@ public class TextEncryption
 		{
 			text[I] ^= key[I%JM];
 		}
-		return Encoding.Default.GetString(text);
+		return Encoding.Latin1.GetString(text);
 	}
 
 	public string TextDecrypt2(string content,string secretKey)
 	{
-		byte [] text = Encoding.Default.GetBytes(content);
+		byte [] text = Encoding.Latin1.GetBytes(content);
 		byte [] key = Encoding.Default.GetBytes(secretKey);
 		int ON = text.Length;
 		int JM = key.Length;
